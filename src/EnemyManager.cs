@@ -866,7 +866,7 @@ public class EnemyManager : MonoBehaviour
         //选择时改变状态
         if (enemy.currentState == PlayerState.IDLE)
         {
-            enemy.SetPlayerState(PlayerState.RUN);
+            enemy.SetPlayerState(PlayerState.RUN, true);
         }
         //设置刚体向头部移动速度
         if (!enemy.ShoudaoAttack)

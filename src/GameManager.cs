@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Spine.Unity;
-using UnityEngine.SceneManagement;
-using UnityEngine.Video;
 using System;
 
 public class GameManager : MonoBehaviour

@@ -20,25 +20,25 @@ public class daojuCollision : MonoBehaviour
                 switch (dao.daojutype)
                 {
                     case DaoJuType.YICIJIAXUE:
-                        SuperData yiciData = GameManager.Instance.daojuTable[DaoJuType.YICIJIAXUE];
+                        DaoJuData yiciData = GameManager.Instance.daojuTable[DaoJuType.YICIJIAXUE];
                         // A one-shot heal is applied once. The timed heal below takes its
                         // application count from the table.
                         sm.AddHP((int)yiciData.zengjialiang, yiciData.chixuTime, 1);
                         break;
                     case DaoJuType.CIXUJIAXUE:
-                        SuperData cixuData = GameManager.Instance.daojuTable[DaoJuType.CIXUJIAXUE];
+                        DaoJuData cixuData = GameManager.Instance.daojuTable[DaoJuType.CIXUJIAXUE];
                         sm.AddHP((int)cixuData.zengjialiang, cixuData.chixuTime, cixuData.zuoyongcishu);
                         break;
                     case DaoJuType.KUANBAO:
-                        SuperData kuanbaoData = GameManager.Instance.daojuTable[DaoJuType.KUANBAO];
+                        DaoJuData kuanbaoData = GameManager.Instance.daojuTable[DaoJuType.KUANBAO];
                         sm.AddAttack(kuanbaoData.zengjialiang, kuanbaoData.chixuTime);
                         break;
                     case DaoJuType.JIASU:
-                        SuperData jiasuData = GameManager.Instance.daojuTable[DaoJuType.JIASU];
+                        DaoJuData jiasuData = GameManager.Instance.daojuTable[DaoJuType.JIASU];
                         sm. JiaSU( jiasuData.zengjialiang, jiasuData.chixuTime);
                         break;
                     case DaoJuType.JIAOSHUI:
-                        SuperData jiaoshuiData = GameManager.Instance.daojuTable[DaoJuType.JIAOSHUI];
+                        DaoJuData jiaoshuiData = GameManager.Instance.daojuTable[DaoJuType.JIAOSHUI];
                         // JIAOSHUI uses the same speed effect as JIASU, with its own table values.
                         sm.JiaSU( jiaoshuiData.zengjialiang, jiaoshuiData.chixuTime);
                         break;

@@ -1,0 +1,29 @@
+// Stand-in for the rewarded-video ad service: it loads an ad, shows it, and reports it watched to
+// the end. Only a test's own call (SkipNext) makes the next ad report a skip.
+using System;
+using UnityEngine;
+
+namespace Ads
+{
+    public static class RewardedVideo
+    {
+        static bool skipNext;
+        public static bool IsLoaded { get; private set; }
+        public static int Shown { get; private set; }
+
+        public static void Load() => IsLoaded = true;
+
+        /// <summary>Shows the loaded ad; onClosed gets true when it was watched to the end.</summary>
+        public static void Show(Action<bool> onClosed)
+        {
+            if (!IsLoaded) { Debug.Log("Ad not loaded"); return; }
+            IsLoaded = false;
+            Shown++;
+            bool watched = !skipNext;
+            skipNext = false;
+            onClosed(watched);
+        }
+
+        public static void SkipNext() => skipNext = true;
+    }
+}

@@ -1,0 +1,27 @@
+// The base of every test: a fresh PlayerPrefs file, the scene built by the host's own code, and
+// no exception logged by the game when the test ends.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.json"));
+        PlayerPrefs.Reload();
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(7);
+    }
+
+    /// <summary>A launch: the scene is built and its first frame runs.</summary>
+    protected void Launch() => Scene.Build();
+
+    protected static GameObject Obj(string path) => GameObject.Find(path);
+    protected const string Menu = "Canvas/zhuye(Clone)";
+
+    public void Dispose() => Assert.Empty(Engine.Errors);
+}
