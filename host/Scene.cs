@@ -94,6 +94,8 @@ public static class Scene
             }
             else if (c is SpriteRenderer sr && sr.sprite) sb.Append(" sprite=").Append(sr.sprite.name);
             else if (c is Slider slider) sb.Append(" value=").Append(F(slider.value));
+            else if (c is Spine.Unity.SkeletonGraphic sg) sb.Append(" skin=").Append(sg.initialSkinName);
+            else if (c is Spine.Unity.SkeletonAnimation sa && sa.initialSkinName != null) sb.Append(" skin=").Append(sa.initialSkinName);
             else if (c is Button button) sb.Append(button.interactable ? " [button]" : " [button off]");
         }
         sb.AppendLine();

@@ -53,6 +53,7 @@ namespace Spine.Unity
     /// <summary>A skeleton in the world, advanced every Update.</summary>
     public class SkeletonAnimation : MonoBehaviour
     {
+        public string initialSkinName;
         public float timeScale = 1;
         public bool loop;
         [NonSerialized] Spine.AnimationState animationState;
@@ -67,6 +68,7 @@ namespace Spine.Unity
     /// <summary>A skeleton drawn by the UI, advanced every Update.</summary>
     public class SkeletonGraphic : MonoBehaviour
     {
+        public string initialSkinName;
         public float timeScale = 1;
         [NonSerialized] Spine.AnimationState animationState;
         public Spine.AnimationState AnimationState => animationState ?? (animationState = new Spine.AnimationState());

@@ -21,7 +21,16 @@ public abstract class GameTest : IDisposable
     protected void Launch() => Scene.Build();
 
     protected static GameObject Obj(string path) => GameObject.Find(path);
+    protected static GameManager Game => GameManager.Instance;
     protected const string Menu = "Canvas/zhuye(Clone)";
+    protected const string Hud = "Canvas/zhandouPanel";
+
+    /// <summary>Taps StartGame and lets the loading finish.</summary>
+    protected void StartMatch()
+    {
+        Scene.Click(Menu + "/Down/StartGame");
+        Scene.Wait(1);
+    }
 
     public void Dispose() => Assert.Empty(Engine.Errors);
 }
