@@ -51,16 +51,16 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 float dt = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (var mb in Live()) Send(mb, "FixedUpdate");
+                foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 ResumeAll(c => c.waiting is WaitForFixedUpdate);
                 Time.deltaTime = dt;
                 RunStarts();
             }
-            foreach (var mb in Live()) Send(mb, "Update");
-            ResumeAll(c => c.waiting == null || (c.waiting is WaitForSeconds && Time.time >= c.resumeAt - 1e-5f)
+            foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");
+            ResumeAll(c => (c.waiting == null && c.frame < Time.frameCount) || (c.waiting is WaitForSeconds && Time.time >= c.resumeAt - 1e-5f)
                 || (c.waiting is Coroutine w && w.done) || c.waiting is WaitForEndOfFrame);
-            foreach (var mb in Live()) Send(mb, "LateUpdate");
+            foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "LateUpdate");
             var due = destroys.Where(d => d.time <= Time.time + 1e-5f).ToList();
             foreach (var d in due) { destroys.Remove(d); DestroyNow(d.obj); }
         }
@@ -85,17 +85,15 @@ namespace UnityEngine
 
         static void ResumeAll(Func<Coroutine, bool> ready)
         {
-            foreach (var mb in behaviours.ToList())
-            {
-                if (mb.destroyed || !mb.gameObject.activeInHierarchy) continue;
-                foreach (var co in mb.coroutines.ToList())
-                    if (!co.done && ready(co)) Step(co);
-            }
+            var waiting = behaviours.Where(mb => !mb.destroyed).SelectMany(mb => mb.coroutines).ToList();
+            foreach (var co in waiting)
+                if (!co.done && co.owner.gameObject.activeInHierarchy && ready(co)) Step(co);
         }
 
         /// <summary>Runs a coroutine to its next yield.</summary>
         internal static void Step(Coroutine co)
         {
+            co.frame = Time.frameCount;
             while (co.stack.Count > 0)
             {
                 var top = co.stack.Peek();

@@ -213,6 +213,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;
         internal float resumeAt;
+        internal int frame;
         internal bool done;
     }
 
