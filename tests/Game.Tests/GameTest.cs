@@ -11,7 +11,7 @@ public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".json"));
         PlayerPrefs.Reload();
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
