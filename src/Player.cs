@@ -76,6 +76,7 @@ public class Player : Superman
             Level = 2;
             GameManager.Instance.ISTwoLevel = false;
             GameManager.Instance.GuanggaoNum += 1;
+            PlayerPrefs.SetInt("GuanggaoNum", GameManager.Instance.GuanggaoNum);
         }
         else
         {
