@@ -91,7 +91,7 @@ public class EnemyManager : MonoBehaviour
         gongjixinge = GameManager.Instance.paragraphTable[GameManager.Instance.Dengji].gongjixing;
         fangyuxingge = GameManager.Instance.paragraphTable[GameManager.Instance.Dengji].fangshouxing;
         //初始化关卡数据
-        InitData(GameManager.Instance.pl.Level);
+        InitData(GameManager.Instance.Dengji);
 
         //根据关卡初始化NPC
         InitEnemy();
