@@ -82,7 +82,11 @@ public static class Scene
     {
         sb.Append(' ', depth * 2).Append(t.name);
         if (!(t is RectTransform) && t.root.name != "Canvas")
+        {
             sb.Append(" pos=").Append(F(t.position.x)).Append(',').Append(F(t.position.y));
+            float scale = Mathf.Abs(t.lossyScale.y);
+            if (Mathf.Abs(scale - 1) > 0.01f) sb.Append(" scale=").Append(F(scale));
+        }
         foreach (var c in t.GetComponents<Component>())
         {
             if (c is Text text) sb.Append(" text=\"").Append(text.text).Append('"');
