@@ -740,6 +740,7 @@ public class GameManager : MonoBehaviour
         //缩放时间
         Map.MapsScaleTimer = 5;
         Map.ScaleTimer = 10;
+        Map.IsMapScale = false;
         //初始坐标
         Map.pos = new Vector2(0, 0);
         //地图宽高
@@ -784,8 +785,9 @@ public class GameManager : MonoBehaviour
         {
             if (JieSuoTable[i].guanggaoNum != -1)
             {
-                if (JieSuoTable[i].guanggaoNum == GuanggaoNum)
+                if (JieSuoTable[i].guanggaoNum == GuanggaoNum && PlayerPrefs.GetInt("IsGuanggaojie") != GuanggaoNum)
                 {
+                    PlayerPrefs.SetInt("IsGuanggaojie", GuanggaoNum);
                     zhuyeScript.ShowJieSuoPifu(i);
                     break;
                 }

@@ -1906,7 +1906,7 @@ public class zhandouPanel : MonoBehaviour {
             }
 
             // A dead player is removed from the live part and placed among the dead, before the
-            // first dead NPC with a lower score.
+            // first dead NPC with a lower score, or after them all.
             if (GameManager.Instance.pl.IsDie)
             {
                 //结算界面 若玩家死亡，就设置为未上榜名次
@@ -1924,6 +1924,10 @@ public class zhandouPanel : MonoBehaviour {
                         temp.Insert(i, "Player");
                         break;
                     }
+                }
+                if (!temp.Contains("Player"))
+                {
+                    temp.Add("Player");
                 }
             }
 
