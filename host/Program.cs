@@ -1,6 +1,6 @@
 // The start: builds the scene, then reads one command a line from standard input or the file
-// given as argument (click, type, drag, release, wait, show, quit). Exceptions that the game
-// logs go to standard error.
+// given as argument (click, type, drag, release, wait, show, quit). What the game logs is
+// printed as it happens (analytics events and haptics among it); exceptions go to standard error.
 using System;
 using System.Globalization;
 using System.IO;
@@ -11,6 +11,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Engine.OnError = e => Console.Error.WriteLine(e);
+        Debug.OnLog = m => Console.WriteLine("log: " + m);
         Scene.Build();
         var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;

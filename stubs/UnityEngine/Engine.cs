@@ -26,6 +26,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (var go in objects)
+            {
+                foreach (var c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); destroys.Clear(); Errors.Clear();
             Physics2D.contacts.Clear();
             Resources.cache.Clear();
@@ -305,9 +310,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static readonly List<string> Messages = new List<string>();
-        public static void Log(object message) => Messages.Add(message?.ToString());
-        public static void LogError(object message) => Messages.Add("Error: " + message);
-        public static void LogWarning(object message) => Messages.Add("Warning: " + message);
+        /// <summary>Called with each logged message (the host prints it).</summary>
+        public static Action<string> OnLog;
+        public static void Log(object message) => OnLog?.Invoke(message?.ToString());
     }
 }
