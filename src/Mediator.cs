@@ -32,10 +32,6 @@ public class Mediator : MonoBehaviour
     {
         // Requires an object named "EnemyManager" in the scene at Awake; otherwise this throws.
         EManager = GameObject.Find("EnemyManager").GetComponent<EnemyManager>();
-    }
-    // Use this for initialization
-    void Start()
-    {
         Transform ts = GameObject.Find("Canvas").transform.Find("zhandouPanel");
         if (ts != null)
         {
@@ -398,7 +394,7 @@ public class Mediator : MonoBehaviour
         {
             GameManager.Instance.pl.LianjiTimer = 2f;
             GameManager.Instance.pl.Lianji += 1;
-            // The panel is looked up again here because a hit can arrive before Start has run.
+            // The panel is looked up again here in case Awake did not find it.
             if (zhandoupanel == null)
             {
                 Transform ts = GameObject.Find("Canvas").transform.Find("zhandouPanel");

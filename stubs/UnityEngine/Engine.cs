@@ -26,6 +26,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old scene's objects count as destroyed, so statics still holding them read null.
+            foreach (var o in objects) o.destroyed = true;
+            foreach (var b in behaviours) b.destroyed = true;
             objects.Clear(); behaviours.Clear(); destroys.Clear(); Errors.Clear();
             Physics2D.contacts.Clear();
             Resources.cache.Clear();
