@@ -26,6 +26,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old scene's objects count as destroyed, so statics still holding them read null.
             foreach (var go in objects)
             {
                 foreach (var c in go.components) c.destroyed = true;
