@@ -274,7 +274,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!stub && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.GetCustomAttribute<NonSerializedAttribute>() != null || (!stub && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                     if (t == typeof(Transform) && (f.Name == "parentT" || f.Name == "children")) continue;
                     var v = f.GetValue(from);
                     if (v is Object o && map.TryGetValue(o, out var mapped)) v = mapped;

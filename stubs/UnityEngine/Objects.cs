@@ -64,7 +64,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
-        internal bool awoken;
         bool active = true;
         public string tag = "Untagged";
         public int layer;
