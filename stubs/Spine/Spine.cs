@@ -24,7 +24,6 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
             tracks[trackIndex] = new TrackEntry { TrackIndex = trackIndex, AnimationName = animationName, Loop = loop };
-        public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var t) ? t : null;
         public void ClearTracks() => tracks.Clear();
 
         public void Update(float delta)

@@ -31,7 +31,6 @@ namespace UnityEngine
             if (o is null || o.destroyed) return;
             Engine.destroys.Add((o, Time.time + t));
         }
-        public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o) { }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -151,8 +150,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy && Engine.PathEndsWith(go.transform, path)) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -203,7 +200,6 @@ namespace UnityEngine
             yield return new WaitForSeconds(time);
             Engine.Send(this, method);
         }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Coroutine : YieldInstruction

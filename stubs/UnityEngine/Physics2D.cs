@@ -9,8 +9,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1, angularVelocity;
-        public bool isKinematic;
     }
 
     public class Collider2D : Behaviour

@@ -135,9 +135,6 @@ namespace UnityEngine
             else if (type == typeof(int)) v = int.Parse(value);
             else if (type == typeof(bool)) v = value == "1" || value == "true";
             else if (type == typeof(string)) v = value;
-            else if (type.IsEnum) v = Enum.Parse(type, value);
-            else if (type == typeof(Sprite)) v = Resources.Load<Sprite>(value);
-            else if (type == typeof(Color)) v = UI.Graphic.Hex(value);
             else throw new FormatException("prefab argument type " + type.Name);
             if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
         }
@@ -172,10 +169,8 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetInt(string key, int v) => Put(key, v);
-        public static void SetFloat(string key, float v) => Put(key, v);
         public static void SetString(string key, string v) => Put(key, v);
         public static int GetInt(string key, int d = 0) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : d;
-        public static float GetFloat(string key, float d = 0) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : d;
         public static string GetString(string key, string d = "") => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : d;
         public static void DeleteAll() { values = new Dictionary<string, JsonElement>(); Save(); }
         /// <summary>Forgets what was read, so the next access reads the file again (a new launch).</summary>

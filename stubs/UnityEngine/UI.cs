@@ -34,7 +34,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        internal static Color Hex(string s) { ColorUtility.TryParseHtmlString("#" + s, out var c); return c; }
     }
 
     public class Image : Graphic
