@@ -14,10 +14,11 @@ namespace UnityEngine
         internal bool destroyed;
         public virtual string name { get => _name; set => _name = value; }
 
+        /// <summary>As Unity's: a destroyed object equals null; two objects are equal when they are one.</summary>
         public static bool operator ==(Object a, Object b)
         {
-            bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
-            if (an || bn) return an && bn;
+            if (a is null) return b is null || b.destroyed;
+            if (b is null) return a.destroyed;
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
