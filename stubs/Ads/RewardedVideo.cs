@@ -7,17 +7,16 @@ namespace Ads
 {
     public static class RewardedVideo
     {
-        static bool skipNext;
-        public static bool IsLoaded { get; private set; }
+        static bool skipNext, loaded;
         public static int Shown { get; private set; }
 
-        public static void Load() => IsLoaded = true;
+        public static void Load() => loaded = true;
 
         /// <summary>Shows the loaded ad; onClosed gets true when it was watched to the end.</summary>
         public static void Show(Action<bool> onClosed)
         {
-            if (!IsLoaded) { Debug.Log("Ad not loaded"); return; }
-            IsLoaded = false;
+            if (!loaded) { Debug.Log("Ad not loaded"); return; }
+            loaded = false;
             Shown++;
             bool watched = !skipNext;
             skipNext = false;

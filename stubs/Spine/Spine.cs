@@ -8,8 +8,6 @@ namespace Spine
 {
     public class TrackEntry
     {
-        public int TrackIndex;
-        public string AnimationName;
         public bool Loop;
         internal float time;
         internal bool completed;
@@ -17,13 +15,13 @@ namespace Spine
 
     public class AnimationState
     {
-        public const float Duration = 0.5f;
+        const float Duration = 0.5f;
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public event TrackEntryDelegate Complete;
         readonly SortedDictionary<int, TrackEntry> tracks = new SortedDictionary<int, TrackEntry>();
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            tracks[trackIndex] = new TrackEntry { TrackIndex = trackIndex, AnimationName = animationName, Loop = loop };
+            tracks[trackIndex] = new TrackEntry { Loop = loop };
         public void ClearTracks() => tracks.Clear();
 
         public void Update(float delta)

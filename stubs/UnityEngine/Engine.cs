@@ -57,22 +57,26 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 float dt = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "FixedUpdate");
+                SendAll("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 ResumeAll(c => c.waiting is WaitForFixedUpdate);
                 Time.deltaTime = dt;
                 RunStarts();
             }
-            foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");
+            SendAll("Update");
             ResumeAll(c => (c.waiting == null && c.frame < Time.frameCount) || (c.waiting is WaitForSeconds && Time.time >= c.resumeAt - 1e-5f)
-                || (c.waiting is Coroutine w && w.done) || c.waiting is WaitForEndOfFrame);
-            foreach (var mb in Live()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "LateUpdate");
+                || (c.waiting is Coroutine w && w.done));
+            SendAll("LateUpdate");
             var due = destroys.Where(d => d.time <= Time.time + 1e-5f).ToList();
             foreach (var d in due) { destroys.Remove(d); DestroyNow(d.obj); }
         }
 
-        static List<MonoBehaviour> Live() =>
-            behaviours.Where(b => !b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy).ToList();
+        /// <summary>A message to every started behaviour that is still active when its turn comes.</summary>
+        static void SendAll(string message)
+        {
+            foreach (var mb in behaviours.Where(b => b.started).ToList())
+                if (!mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
+        }
 
         static void RunStarts()
         {
@@ -247,7 +251,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name) { tag = src.tag };
             go.SetActiveRaw(src.activeSelf);
             map[src] = go;
             foreach (var c in src.components)
@@ -274,7 +278,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.GetCustomAttribute<NonSerializedAttribute>() != null || (!stub && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.GetCustomAttribute<NonSerializedAttribute>() != null || (!stub && !f.IsPublic)) continue;
                     if (t == typeof(Transform) && (f.Name == "parentT" || f.Name == "children")) continue;
                     var v = f.GetValue(from);
                     if (v is Object o && map.TryGetValue(o, out var mapped)) v = mapped;
@@ -298,10 +302,9 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float time;
         public static int frameCount;
-        public static float timeScale = 1;
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public static class Application
     {

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -43,21 +42,6 @@ namespace UnityEngine
             int index = go.components.IndexOf((Component)(Object)original);
             return copy.components[index] as T;
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            var o = Instantiate(original);
-            var go = o is Component c ? c.gameObject : o as GameObject;
-            go.transform.SetParent(parent, false);
-            return o;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var o = Instantiate(original);
-            var t = (o is Component c ? c.gameObject : o as GameObject).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return o;
-        }
     }
 
     public class GameObject : Object
@@ -66,7 +50,6 @@ namespace UnityEngine
         internal bool isAsset;
         bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -82,7 +65,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -134,15 +116,6 @@ namespace UnityEngine
             list.AddRange(t.gameObject.GetComponents<T>());
             foreach (var ch in t.children) Collect(ch, inactive, list, false);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         /// <summary>Active scene objects by name, or by the end of their path ("a/b").</summary>
         public static GameObject Find(string path)
@@ -159,13 +132,10 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -194,13 +164,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
         public void StopAllCoroutines() { foreach (var co in coroutines) co.done = true; coroutines.Clear(); }
-        public void Invoke(string method, float time) =>
-            StartCoroutine(Delay(method, time));
-        IEnumerator Delay(string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Send(this, method);
-        }
     }
 
     public class Coroutine : YieldInstruction
@@ -220,7 +183,4 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class SerializeField : Attribute { }
-    public class HideInInspector : Attribute { }
 }

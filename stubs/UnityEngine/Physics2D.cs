@@ -56,7 +56,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Transform transform => collider == null ? null : collider.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>The asset at path, or null when there is no such file.</summary>
         public static T Load<T>(string path) where T : Object
@@ -110,19 +110,18 @@ namespace UnityEngine
 
         static readonly Dictionary<string, string> Aliases = new Dictionary<string, string>
             { ["r"] = "radius", ["trigger"] = "isTrigger" };
+        /// <summary>Collider shorthands that set one axis of a Vector2 member.</summary>
+        static readonly Dictionary<string, (string member, int axis)> Axes = new Dictionary<string, (string, int)>
+            { ["x"] = ("offset", 0), ["y"] = ("offset", 1), ["w"] = ("size", 0), ["h"] = ("size", 1) };
 
         static void Set(Component c, string key, string value)
         {
-            if (c is Collider2D col && (key == "x" || key == "y"))
+            if (Axes.TryGetValue(key, out var a))
             {
-                col.offset = key == "x" ? new Vector2(F(value), col.offset.y) : new Vector2(col.offset.x, F(value));
-                return;
-            }
-            if (c is Collider2D box && (key == "w" || key == "h"))
-            {
-                var size = (Vector2)c.GetType().GetField("size").GetValue(c);
-                size = key == "w" ? new Vector2(F(value), size.y) : new Vector2(size.x, F(value));
-                c.GetType().GetField("size").SetValue(c, size);
+                var field = c.GetType().GetField(a.member);
+                var v2 = (Vector2)field.GetValue(c);
+                if (a.axis == 0) v2.x = F(value); else v2.y = F(value);
+                field.SetValue(c, v2);
                 return;
             }
             if (Aliases.TryGetValue(key, out var full)) key = full;
@@ -166,7 +165,7 @@ namespace UnityEngine
             Values[key] = JsonSerializer.SerializeToElement(v);
             Save();
         }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+        static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetInt(string key, int v) => Put(key, v);
         public static void SetString(string key, string v) => Put(key, v);
