@@ -411,9 +411,7 @@ public class EnemyManager : MonoBehaviour
     /// <param name="id"> spine Id</param>
     private void InitEnemyData(Enemy enemy, int Level, int ISright, int id)
     {
-        // Level is always 1 here, while the stat lookups below use the Level argument. HP is 1 *
-        // 1000 + 1000 = 2000 for every spawned NPC.
-        enemy.Level = 1;
+        enemy.Level = Level;
         enemy.MoveSpeed = GameManager.Instance.playerAttrTable[Level].moveSpeed;
         enemy.AttackTimer = GameManager.Instance.playerAttrTable[Level].GongJiJianGe;
         enemy.AniScale = GameManager.Instance.playerAttrTable[Level].AniScale;

@@ -601,8 +601,8 @@ public class Superman : MonoBehaviour
             return;
         }
         exp += expNum;
-        GameManager.Instance.zhandouScript.SetPaiHangText(false);
         Score += expNum;//添加分数
+        GameManager.Instance.zhandouScript.SetPaiHangText(false);
 
         //开启飘字
         if (transform.name == "Player" && expText != null && expText.Count > 0)

@@ -924,6 +924,9 @@ public class ZhuyePanelUI : MonoBehaviour {
         {
             heroTF.gameObject.SetActive(false);
         }
+        ShangZhenIndex(GameManager.Instance.HeroId);
+        ResetPanel();
+        IsJieSuo(GameManager.Instance.HeroId);
     }
     /// <summary>
     /// Stops any running scale animation first, so two coroutines never write the same transform's

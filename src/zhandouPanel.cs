@@ -1899,7 +1899,7 @@ public class zhandouPanel : MonoBehaviour {
             // Dead NPCs are taken out and kept in their sorted order. They go after all live
             // entries in the final ranking.
             List<string> temp = new List<string>();
-            foreach (string str in GameManager.Instance.enemyManager.DieNPC.Keys)
+            foreach (string str in dieStr)
             {
                 temp.Add(str);
                 sortstr.Remove(str);

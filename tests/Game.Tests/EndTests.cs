@@ -50,6 +50,18 @@ public class EndTests : GameTest
         Scene.Wait(2);
     }
 
+    /// <summary>The safe zone knocks the NPC out for good, with the score it has then.</summary>
+    static string KnockOut(Enemy npc, int score)
+    {
+        npc.Score = score;
+        Game.zhandouScript.SetPaiHangText();
+        npc.FuhuoCiShu = Game.constData.MaxFuhuo;
+        npc.currentHP = 1000;
+        npc.transform.position = new Vector3(0, Map.Rad + 200, 0);
+        Scene.Wait(1.5f);
+        return npc.PlayerName;
+    }
+
     static string Text(string path) => Obj(path).GetComponent<Text>().text;
     static bool Shown(string path) => Obj(path) != null;
     static int Unlocks(int skin) => Umeng.Analytics.Events.Count(e => e.Key == "jiesuoPifu" && e.Value.ContainsValue(skin.ToString()));
@@ -106,11 +118,13 @@ public class EndTests : GameTest
 
     [Theory]
     [InlineData(false, 99, 1, "3")]
-    [InlineData(false, 0, 4, "1")]
-    [InlineData(true, 99, 4, "1")]
+    [InlineData(false, 0, 2, "2")]
+    [InlineData(true, 5, 4, "1")]
     public void FinalPlaceAndItsStars(bool dead, int score, int place, string stars)
     {
         Play();
+        var npcs = Game.enemyManager.EnemyDic.Values.ToList();
+        string low = KnockOut(npcs[0], 10), high = KnockOut(npcs[1], 30);   // out lowest first, listed by score
         if (dead)
         {
             Game.pl.FuhuoCiShu = Game.constData.MaxFuhuo;
@@ -123,6 +137,8 @@ public class EndTests : GameTest
         string row = Results + "/top/Image (1)/Grid/" + place;
         Assert.Equal(Game.PlayerName, Text(row + "/Name"));
         Assert.Equal(stars, Text(row + "/sorce"));
+        var names = Enumerable.Range(1, 4).Select(i => Text(Results + "/top/Image (1)/Grid/" + i + "/Name"));
+        Assert.Equal(new[] { high, low }, names.Intersect(new[] { low, high }));
     }
 
     [Theory]

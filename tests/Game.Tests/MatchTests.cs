@@ -28,6 +28,7 @@ public class MatchTests : GameTest
     [Theory]
     [InlineData(12, "Bob", "Bob", 4)]   // rank 3: four NPCs
     [InlineData(0, "", "玩家", 3)]      // rank 1: three NPCs; an empty name gives the default
+    [InlineData(120, "Bob", "Bob", 8)]  // rank 12: eight NPCs, most of them level 2
     public void StartGameLoadsTheMatchFromTheRankTable(int stars, string typed, string name, int npcs)
     {
         Launch();
@@ -48,6 +49,9 @@ public class MatchTests : GameTest
         var names = Game.enemyManager.EnemyDic.Values.Select(e => e.PlayerName).ToList();
         Assert.Equal(npcs, names.Count);
         Assert.Equal(npcs, names.Distinct().Count());
+        var enemies = Game.enemyManager.EnemyDic.Values;
+        Assert.Equal(stars == 120, enemies.Any(e => e.Level == 2));
+        Assert.All(enemies, e => Assert.Equal((Game.playerAttrTable[e.Level].GongJiJianGe, e.Level * 1000 + 1000), (e.AttackTimer, e.MaxHP)));
         var all = Resources.Load<TextAsset>("PlayerName").text;
         Assert.All(names, n => Assert.Contains(n, all));
         Assert.Equal(12, Obj("Main Camera").GetComponent<Camera>().orthographicSize, 2);
@@ -170,6 +174,8 @@ public class MatchTests : GameTest
         string Row(int i) => Text(Hud + "/Right_top/bg/grid/" + i + "/Name") + " " + Text(Hud + "/Right_top/bg/grid/" + i + "/sorce");
         Assert.Equal($"<color=#FFFF00FF>{npcs[0].PlayerName}</color> <color=#FFFF00FF>50</color>", Row(1));
         Assert.Equal("3", Text(Hud + "/Right_top/self/paimin"));
+        Pl.GetExp(15);   // the ranking takes the new score at once
+        Assert.Equal(("2", "25"), (Text(Hud + "/Right_top/self/paimin"), Text(Hud + "/Right_top/self/Sorce")));
 
         // Knocked out for good by the zone: revives used up, low HP, far outside.
         npcs[0].FuhuoCiShu = Game.constData.MaxFuhuo;

@@ -41,7 +41,7 @@ public class MenuTests : SavedGameTest
     [InlineData(15, 0.28f, "level3", "Big1", 3)]
     [InlineData(40, 0.4767f, "level6", "Big2", 3)]
     [InlineData(81, 0.7325f, "level9", "Big3", 3)]
-    [InlineData(120, 0.8889f, "level12", "Big4", 3)]
+    [InlineData(103, 0.8656f, "level11", "Big4", 2)]   // past rank 10 the bar goes on rising
     public void RankDetailsPlaceBarAndMarkerByStars(int stars, float fill, string icon, string tier, int lit)
     {
         Relaunch(("xingxing", stars));
@@ -125,6 +125,8 @@ public class MenuTests : SavedGameTest
         Assert.Null(Obj(Menu + "/pifujiesuo"));
         Assert.Equal((heroId, heroId), (PlayerPrefs.GetInt("HeroId"), Game.HeroId));
         Assert.Equal(heroId.ToString(), Skin(Menu + "/Center/Hero"));
+        Scene.Click(Menu + "/Down/pifu");
+        Assert.NotNull(Obj(Grid + "/" + heroId + "/shangzhen"));
     }
 
     [Fact]
