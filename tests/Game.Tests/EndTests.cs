@@ -50,18 +50,6 @@ public class EndTests : GameTest
         Scene.Wait(2);
     }
 
-    /// <summary>The safe zone knocks the NPC out for good, with the score it has then.</summary>
-    static string KnockOut(Enemy npc, int score)
-    {
-        npc.Score = score;
-        Game.zhandouScript.SetPaiHangText();
-        npc.FuhuoCiShu = Game.constData.MaxFuhuo;
-        npc.currentHP = 1000;
-        npc.transform.position = new Vector3(0, Map.Rad + 200, 0);
-        Scene.Wait(1.5f);
-        return npc.PlayerName;
-    }
-
     static string Text(string path) => Obj(path).GetComponent<Text>().text;
     static bool Shown(string path) => Obj(path) != null;
     static int Unlocks(int skin) => Umeng.Analytics.Events.Count(e => e.Key == "jiesuoPifu" && e.Value.ContainsValue(skin.ToString()));

@@ -32,5 +32,18 @@ public abstract class GameTest : IDisposable
         Scene.Wait(1);
     }
 
+    /// <summary>The safe zone knocks the NPC out for good (revives used up, low HP, far outside),
+    /// with the score it has then.</summary>
+    protected static string KnockOut(Enemy npc, int score)
+    {
+        npc.Score = score;
+        Game.zhandouScript.SetPaiHangText();
+        npc.FuhuoCiShu = Game.constData.MaxFuhuo;
+        npc.currentHP = 1000;
+        npc.transform.position = new Vector3(0, Map.Rad + 200, 0);
+        Scene.Wait(1.5f);
+        return npc.PlayerName;
+    }
+
     public void Dispose() => Assert.Empty(Engine.Errors);
 }

@@ -177,11 +177,7 @@ public class MatchTests : GameTest
         Pl.GetExp(15);   // the ranking takes the new score at once
         Assert.Equal(("2", "25"), (Text(Hud + "/Right_top/self/paimin"), Text(Hud + "/Right_top/self/Sorce")));
 
-        // Knocked out for good by the zone: revives used up, low HP, far outside.
-        npcs[0].FuhuoCiShu = Game.constData.MaxFuhuo;
-        npcs[0].currentHP = 1000;
-        npcs[0].transform.position = new Vector3(0, Map.Rad + 200, 0);
-        Scene.Wait(1.5f);
+        KnockOut(npcs[0], 50);
         Assert.True(Game.enemyManager.DieNPC.ContainsKey(npcs[0].name));
         Scores(0, 20, 5);
         Game.zhandouScript.SetPaiHangText();
