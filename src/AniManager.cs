@@ -36,7 +36,7 @@ public class AniManager : MonoBehaviour {
     }
     public void InitData()
     {
-        foreach(var item in ImageChi.Keys)
+        foreach(var item in new List<GameObject>(ImageChi.Keys))
         {
             ImageChi[item] = true;
             item.SetActive(false);
@@ -53,6 +53,7 @@ public class AniManager : MonoBehaviour {
 
         widiObj = Resources.Load<GameObject>("UIPerfab/wudi");
         GameObject wudiex = Instantiate(widiObj);
+        DontDestroyOnLoad(wudiex);
         wudiex.SetActive(false);
         wudiDic.Add(wudiex,true);
 
@@ -71,6 +72,7 @@ public class AniManager : MonoBehaviour {
 
         Imagetr = Resources.Load<GameObject>("UIPerfab/Ani");
         GameObject obj = GameObject.Instantiate(Imagetr);
+        DontDestroyOnLoad(obj);
         obj.SetActive(false);
         ImageChi.Add(obj, true);
         // Kept across scenes so the pools and loaded sprites survive scene changes.
@@ -123,6 +125,7 @@ public class AniManager : MonoBehaviour {
         if(wudiex==null)
         {
             wudiex = GameObject.Instantiate(widiObj);
+            DontDestroyOnLoad(wudiex);
             // Added as busy; the coroutine also marks it busy before showing it.
             wudiDic.Add(wudiex,false);
         }
@@ -178,6 +181,7 @@ public class AniManager : MonoBehaviour {
         if(obj==null)
         {
             GameObject img = GameObject.Instantiate(Imagetr);
+            DontDestroyOnLoad(img);
             img.SetActive(false);
             obj = img;
             // Added as free but marked busy by the coroutine before its first yield.
@@ -231,6 +235,7 @@ public class AniManager : MonoBehaviour {
         if (obj == null)
         {
             GameObject img = GameObject.Instantiate(Imagetr);
+            DontDestroyOnLoad(img);
             img.SetActive(false);
             obj = img;
             ImageChi.Add(img, true);
@@ -247,12 +252,11 @@ public class AniManager : MonoBehaviour {
         Image img = obj.transform.Find("Image").GetComponent<Image>();
 
         // Appends an opaque alpha to a six-digit hex colour, e.g. "FF0000" becomes "#FF0000FF".
-        color += "FF";
         if (color != "")
         {
             Color newcolor;
             
-            ColorUtility.TryParseHtmlString("#" + color, out newcolor);
+            ColorUtility.TryParseHtmlString("#" + color + "FF", out newcolor);
             img.color = newcolor;
         }
         else
@@ -312,6 +316,7 @@ public class AniManager : MonoBehaviour {
         if (obj == null)
         {
             GameObject img = GameObject.Instantiate(Imagetr);
+            DontDestroyOnLoad(img);
             img.SetActive(false);
             obj = img;
             ImageChi.Add(img, true);

@@ -55,14 +55,14 @@ public class EnemyManager : MonoBehaviour
         for (int i = 0; i < CaiDanZhuNum.Count; i++)
         {
             // Unity's overloaded null check skips creatures already destroyed elsewhere.
-            if (CaiDanZhuNum[i].gameObject != null)
+            if (CaiDanZhuNum[i] != null)
             {
                 Destroy(CaiDanZhuNum[i].gameObject);
             }
         }
         foreach (var item in DaoJuNum.Keys)
         {
-            if (item.gameObject != null)
+            if (item != null)
             {
                 Destroy(item.gameObject);
             }
@@ -142,7 +142,7 @@ public class EnemyManager : MonoBehaviour
                 Daojutimer = GetDaojuTime();
                 // The integer Random.Range upper bound is exclusive, so a range of 1..3 yields 1
                 // or 2 items. A point with non-zero z is skipped, which can leave a batch short.
-                for (int i = 0; i < GetDaojuNum(); i++)
+                for (int i = 0, n = GetDaojuNum(); i < n; i++)
                 {
                     Vector3 vt = Map.GetPos(7, false);
                     if (vt.z == 0)
@@ -160,7 +160,7 @@ public class EnemyManager : MonoBehaviour
             if (CaiDanZhuTimer <= 0)
             {
                 CaiDanZhuTimer = GetCaiDanZhuTime();
-                for (int i = 0; i < GetCaiDanZhuNum(); i++)
+                for (int i = 0, n = GetCaiDanZhuNum(); i < n; i++)
                 {
                     Vector3 vt = Map.GetPos(7, false);
                     if (vt.z == 0)
@@ -207,11 +207,10 @@ public class EnemyManager : MonoBehaviour
     {
         foreach (Enemy enemy in EnemyDic.Values)
         {
-            // A null enemy ends the whole pass, so enemies after it get no timer decrement on that
-            // frame.
+            // A null enemy is skipped; the enemies after it still get their timers decremented.
             if (enemy == null)
             {
-                return;
+                continue;
             }
             // Each timer only runs down in its own state. Re-entering a state resets its timer at
             // the point of transition.
@@ -426,7 +425,7 @@ public class EnemyManager : MonoBehaviour
 
         enemy.seeker = enemy.gameObject.AddComponent<Seeker>();
         // This overwrites the ISRight value that CreateEnemy already set from the same argument.
-        if (ISright == 0)
+        if (ISright != 1)
         {
             enemy.ISRight = false;
         }

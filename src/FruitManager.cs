@@ -148,7 +148,7 @@ public class FruitManager : MonoBehaviour
                 }
                 else
                 {
-                    if (FuritObj.Count == 0)
+                    if (FuritObj.Count == 0 && Vector3.Distance(GameManager.Instance.pl.transform.position, pos) > rdis)
                     {
                         return pos;
                     }

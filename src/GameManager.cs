@@ -301,13 +301,13 @@ public class GameManager : MonoBehaviour
     Coroutine tootip_co;
 
     /// <summary>
-    /// When the chain continues, Showtips starts a new coroutine and stores it in yingdao_co.
-    /// Clearing yingdao_co at the end then drops that reference, so a later Showtips call cannot
-    /// stop the chained hide.
+    /// yingdao_co is cleared before the chain continues, so the new hide coroutine that Showtips
+    /// stores there can still be stopped by a later Showtips call.
     /// </summary>
     IEnumerator StartHidetipes(float timer, int time = 0, string text = "", int yindao = 0)
     {
         yield return new WaitForSeconds(timer);
+        yingdao_co = null;
         if (time != 0)
         {
             Showtips(text, time);
@@ -318,7 +318,6 @@ public class GameManager : MonoBehaviour
         {
             Hidetips();
         }
-        yingdao_co = null;
     }
     IEnumerator StartHidetootip(float timer)
     {
@@ -335,6 +334,11 @@ public class GameManager : MonoBehaviour
         LevelUP = g.GetComponent<SkeletonAnimation>();
         Dunpai = Resources.Load<GameObject>("Dunpai");
         g.SetActive(false);
+        // One Complete handler, added once, hides the animation when it ends.
+        LevelUP.state.Complete += (trackEntry) =>
+        {
+            LevelUP.gameObject.SetActive(false);
+        };
     }
     public void PlayLevelUP(Vector3 pos)
     {
@@ -347,12 +351,6 @@ public class GameManager : MonoBehaviour
         {
             LevelUP.gameObject.SetActive(true);
         }
-        // A new Complete handler is added on every call and none is ever removed, so each
-        // completed animation runs every handler added so far.
-        LevelUP.state.Complete += (trackEntry) =>
-        {
-            LevelUP.gameObject.SetActive(false);
-        };
 
 
     }
@@ -879,8 +877,10 @@ public class GameManager : MonoBehaviour
             Umeng.Analytics.Event("PaiMing", dic);
         }
        
-        // The player is destroyed while the joystick listeners added in CreatePlayer stay
-        // registered. Each new match adds another set of listeners.
+        // The joystick listeners added in CreatePlayer go with the player.
+        joy.onTouchStart.RemoveAllListeners();
+        joy.onMove.RemoveAllListeners();
+        joy.onMoveEnd.RemoveAllListeners();
         Destroy(PlayerObj);
         Destroy(GameObject.Find("Mediator"));
         pl = null;

@@ -86,8 +86,8 @@ public class Map : MonoBehaviour
                     return pos;
                 }
 
-                // With no NPCs in NPCManager, the player-distance check below is skipped as well.
-                if (GameManager.Instance.enemyManager.NPCManager.Count == 0)
+                // With no NPCs in NPCManager, only the player distance is checked.
+                if (GameManager.Instance.enemyManager.NPCManager.Count == 0 && Vector3.Distance(GameManager.Instance.pl.transform.position, pos) > rdis * 2)
                 {
                     return pos;
                 }

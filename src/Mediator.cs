@@ -512,7 +512,6 @@ public class Mediator : MonoBehaviour
             Boli.transform.SetParent(obj.transform.parent);
             GameManager.Instance.zhandouScript.StartPingzi(obj.transform.position);
             Destroy(obj);
-            GameManager.Instance.zhandouScript.StartPingzi(obj.transform.position);
             if (hand.transform.root.name == "Player")
             {
                 SoundManager.Instance.PlayAudioSource("bolijisui");
@@ -655,12 +654,21 @@ public class Mediator : MonoBehaviour
                 }
                 GameManager.Instance.pl.GetComponent<Superman>().currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
                 superMan.SetHP(true);
-                // The player is not destroyed here; the revive panel is shown regardless of
-                // remaining revives.
+                // The player is not destroyed here; the revive panel is shown while revives are
+                // left, otherwise the match ends.
                 if (superMan.currentHP < 1000)
                 {
-                    GameManager.Instance.pl.HPISDie();
-                    GameManager.Instance.zhandouScript.ShowORHidefuhuoObj(true);
+                    if (superMan.FuhuoCiShu < GameManager.Instance.constData.MaxFuhuo)
+                    {
+                        GameManager.Instance.pl.HPISDie();
+                        GameManager.Instance.zhandouScript.ShowORHidefuhuoObj(true);
+                    }
+                    else
+                    {
+                        GameManager.Instance.StopGame = true;
+                        GameManager.Instance.pl.HPISDie();
+                        GameManager.Instance.zhandouScript.GameOver();
+                    }
                 }
 
             }

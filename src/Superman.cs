@@ -886,6 +886,7 @@ public class Superman : MonoBehaviour
             StopCoroutine(co);
         }
         Destroy(HPPanel);
+        Destroy(mat);
     }
 
     public void Fangda(float num)
@@ -939,10 +940,9 @@ public class Superman : MonoBehaviour
         --Cishu;
         if (Cishu > 0)
         {
-            // Each step schedules the next as a new coroutine and clears Hp_co. Only the first
-            // step can be stopped by a later AddHP.
-            StartCoroutine(CixuAddHP(AddHP,timer,Cishu));
-            Hp_co = null;
+            // Each step schedules the next as a new coroutine and keeps it in Hp_co, so a later
+            // AddHP can stop it.
+            Hp_co = StartCoroutine(CixuAddHP(AddHP,timer,Cishu));
         }
         
     }

@@ -895,7 +895,7 @@ public class ZhuyePanelUI : MonoBehaviour {
                 if (PlayerPrefs.GetInt("ChangeName") != GameManager.Instance.dengluDay)
                 {
                     Umeng.Analytics.Event("changeName");
-                    PlayerPrefs.SetInt("ChangeName", GameManager.Instance.dengluDay+1);
+                    PlayerPrefs.SetInt("ChangeName", GameManager.Instance.dengluDay);
                 }
             }
             GameManager.Instance.PlayerName = inputText.text;

@@ -36,7 +36,7 @@ public class collisionDetection : MonoBehaviour
         Superman beatackobj = collision.transform.root.GetComponent<Superman>();//防守者
 
         // Comparing root names keeps a fighter's own head and hands from hitting each other.
-        if (collision.tag == "Head" && collision.transform.root.name != transform.root.transform.name)
+        if (collision.tag == "Head" && collision.transform.root.name != transform.root.transform.name && !attackobj.IsWudi && !beatackobj.IsWudi)
         {
             if (gameObject.tag == "Head" || gameObject.tag == "zhu")
             {

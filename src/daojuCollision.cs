@@ -182,9 +182,18 @@ public class daojuCollision : MonoBehaviour
             if (sm.currentHP < 1000)
             {             
                 // The player object is not destroyed. It is marked dead and the revive panel is
-                // shown.
-                GameManager.Instance.pl.HPISDie();
-                GameManager.Instance.zhandouScript.ShowORHidefuhuoObj(true);
+                // shown while revives are left, otherwise the match ends.
+                if (sm.FuhuoCiShu < GameManager.Instance.constData.MaxFuhuo)
+                {
+                    GameManager.Instance.pl.HPISDie();
+                    GameManager.Instance.zhandouScript.ShowORHidefuhuoObj(true);
+                }
+                else
+                {
+                    GameManager.Instance.StopGame = true;
+                    GameManager.Instance.pl.HPISDie();
+                    GameManager.Instance.zhandouScript.GameOver();
+                }
             }
         }
 

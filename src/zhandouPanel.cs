@@ -1586,6 +1586,11 @@ public class zhandouPanel : MonoBehaviour {
         {
             Destroy(particle.gameObject);
         }
+
+        foreach (ParticleSystem particle in shaohuo_BaoDian.Keys)
+        {
+            Destroy(particle.gameObject);
+        }
     }
 
     /// <summary>

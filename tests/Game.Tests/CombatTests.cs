@@ -287,6 +287,18 @@ public class CombatTests : GameTest
         Assert.True(Shown("ZhaDan_BaoZha(Clone)", at));
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // the invulnerable player's head neither pushes nor is pushed, on entering or staying
+    public void HeadsMeetingPushBothApartUnlessOneIsInvulnerable(bool wudi)
+    {
+        var npc = Arena()[0];
+        (Game.pl.IsWudi, Game.pl.wudiTime) = (wudi, 1000);
+        npc.transform.position = new Vector3(0, -1);
+        Frames(10);
+        Assert.Equal((!wudi, !wudi), (npc.ShoudaoAttack, Game.pl.ShoudaoAttack));
+    }
+
     [Fact]
     public void PigRunsAndDropsAPowerUpWhenKnockedOut()
     {
@@ -298,7 +310,8 @@ public class CombatTests : GameTest
         var p0 = pig.transform.position;
         Scene.Wait(0.5f);
         Assert.Equal(2, (pig.transform.position - p0).magnitude, 1);
-        (pig.MoveSpeed, pig.currentHP) = (0, 1000);
+        (pig.MoveSpeed, pig.currentHP, pig.rigid2d.velocity) = (0, 1000, Vector2.zero);
+        Game.pl.transform.Find("Dunpai(Clone)").gameObject.SetActive(false);   // no shield between them
         var at = pig.transform.position = new Vector3(0, -1.6f);
         Scene.Drag(0, -1);
         Frames(2);
@@ -347,6 +360,8 @@ public class CombatTests : GameTest
             Assert.True((Game.pl.transform.position - p).magnitude > 14);
         }
         Assert.Equal(-10, Map.GetPos(100).z); // no free point: the failure mark
+        Game.enemyManager.NPCManager.Clear();  // the first NPC of a match keeps away from the player too
+        for (int i = 0; i < 100; i++) Assert.True((Game.pl.transform.position - Map.GetPos(7)).magnitude > 14);
     }
 
     [Fact]

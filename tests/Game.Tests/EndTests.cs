@@ -33,6 +33,16 @@ public class EndTests : GameTest
         Scene.Wait(1.2f);
     }
 
+    /// <summary>The player, down to 1000 HP, punches the bomb prop beside it.</summary>
+    static void BombKill()
+    {
+        Game.pl.currentHP = 1000;
+        Game.pl.transform.position = Obj("jisuidaoju1/guanguan").transform.position + new Vector3(0, 1.5f);
+        Scene.Drag(0, -1);
+        for (int i = 0; i < 2; i++) Engine.Frame();
+        Scene.Release();
+    }
+
     /// <summary>The time runs out, the stars are claimed (x1) and the menu comes back.</summary>
     static void EndByClaim(int playerScore)
     {
@@ -54,8 +64,10 @@ public class EndTests : GameTest
     static bool Shown(string path) => Obj(path) != null;
     static int Unlocks(int skin) => Umeng.Analytics.Events.Count(e => e.Key == "jiesuoPifu" && e.Value.ContainsValue(skin.ToString()));
 
-    [Fact]
-    public void ReviveThroughAdRespawnsInvulnerableOnceThenDeathEndsMatch()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // the second death by a punched bomb prop
+    public void ReviveThroughAdRespawnsInvulnerableOnceThenDeathEndsMatch(bool bomb)
     {
         Play();
         ZoneKill();
@@ -72,7 +84,8 @@ public class EndTests : GameTest
         Scene.Wait(5.1f);
         Assert.False(Game.pl.IsWudi);
 
-        ZoneKill();
+        if (bomb) BombKill();
+        else ZoneKill();
         Assert.True(Game.StopGame);
         Scene.Wait(2);
         Assert.False(Shown(Fuhuo));
@@ -193,14 +206,17 @@ public class EndTests : GameTest
     public void SecondMatchStartsCleanlyAfterTheFirst()
     {
         Play();
+        var first = Game.pl;
         while (!Map.IsMapScale) Scene.Wait(0.5f);
         TimeUp(99);
         Scene.Click(Center + "/lingquBtn");
         Scene.Wait(2);
         StartMatch();
         Scene.Wait(5);
+        first.ISXiaohaoliqi = true;
         Scene.Drag(1, 0);
         Scene.Wait(3);
+        Assert.True(first.ISXiaohaoliqi);   // the joystick moves the new player alone
         Scene.Release();
         Assert.NotNull(Obj("Player"));
         Assert.NotNull(Obj("map2"));
