@@ -1,5 +1,5 @@
-// Jobs 9 to 15: NPC fighters, combat, growth, fruit, power-ups, the pig and the map props, and the
-// rules they rest on. Chance is taken out by placing fighters and setting the values the code reads.
+// NPC fighters, combat, growth, fruit, power-ups, the pig and the map props, and the rules they
+// rest on. Chance is taken out by placing fighters and setting the values the code reads.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 18-20: death and revive, match end and rewards, analytics and haptics.
+// Death and revive, match end and rewards, analytics and haptics.
 using System.Linq;
 using MoreMountains.NiceVibrations;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 7 (start a match), 8 (move, punch, defend, camera, tips), 16 (safe zone) and 17 (live HUD),
+// Starting a match; moving, punching, defending, the camera and tips; the safe zone; the live HUD;
 // and the rules they rest on.
 using System.Linq;
 using UnityEngine;
