@@ -447,7 +447,7 @@ public class GameManager : MonoBehaviour
         // something changes IsTest between Awake and Start.
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/duanweipeizhibiao.txt");
+            WWW w = new WWW(url + "duanweipeizhibiao.txt");
             yield return w;
             if (w.error == null)
             {
@@ -470,7 +470,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/jiaosheshuxingbiao.txt");
+            WWW w = new WWW(url + "jiaosheshuxingbiao.txt");
             yield return w;
             if (w.error == null)
             {
@@ -492,7 +492,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/global.txt");
+            WWW w = new WWW(url + "global.txt");
             yield return w;
             if (w.error == null)
             {
@@ -512,7 +512,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/paimingjiangli.txt");
+            WWW w = new WWW(url + "paimingjiangli.txt");
             yield return w;
             if (w.error == null)
             {
@@ -532,7 +532,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/jidaosezhi.txt");
+            WWW w = new WWW(url + "jidaosezhi.txt");
             yield return w;
             if (w.error == null)
             {
@@ -552,7 +552,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/daoju.txt");
+            WWW w = new WWW(url + "daoju.txt");
             yield return w;
             if (w.error == null)
             {
@@ -571,7 +571,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/caizhu.txt");
+            WWW w = new WWW(url + "caizhu.txt");
             yield return w;
             if (w.error == null)
             {
@@ -590,7 +590,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/pifuTable.txt");
+            WWW w = new WWW(url + "pifuTable.txt");
             yield return w;
             if (w.error == null)
             {
@@ -609,7 +609,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/furitTable.txt");
+            WWW w = new WWW(url + "furitTable.txt");
             yield return w;
             if (w.error == null)
             {
@@ -630,7 +630,7 @@ public class GameManager : MonoBehaviour
         text = json.text;
         if (IsTest)
         {
-            WWW w = new WWW("http://192.168.1.196/NPCgexing.txt");
+            WWW w = new WWW(url + "NPCgexing.txt");
             yield return w;
             if (w.error == null)
             {
