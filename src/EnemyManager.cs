@@ -869,7 +869,7 @@ public class EnemyManager : MonoBehaviour
         if (!enemy.ShoudaoAttack)
         {
             // The sprite's forward is its local down axis, hence the negative up vector.
-            enemy.rigid2d.velocity = -tr.transform.up * enemy.MoveSpeed;
+            enemy.rigid2d.velocity = -tr.up * enemy.MoveSpeed;
         }
 
     }

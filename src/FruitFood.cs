@@ -172,23 +172,23 @@ public class FruitFood : MonoBehaviour
         // clamp happened.
         if (tr.position.x >= (Map.width / 2f))//出界
         {
-            tr.transform.position = new Vector3(Map.width / 2f, tr.position.y, 0);
+            tr.position = new Vector3(Map.width / 2f, tr.position.y, 0);
             Walkout = true;
 
         }
         if (tr.position.x <= (-Map.width / 2f))//出界
         {
-            tr.transform.position = new Vector3(-Map.width / 2f, tr.position.y, 0);
+            tr.position = new Vector3(-Map.width / 2f, tr.position.y, 0);
             Walkout = true;
         }
         if (tr.position.y >= (Map.height / 2f))//出界
         {
-            tr.transform.position = new Vector3(tr.position.x, Map.height / 2f, 0);
+            tr.position = new Vector3(tr.position.x, Map.height / 2f, 0);
             Walkout = true;
         }
         if (tr.position.y <= (-Map.height / 2f))//出界
         {
-            tr.transform.position = new Vector3(tr.position.x, -Map.height / 2f, 0);
+            tr.position = new Vector3(tr.position.x, -Map.height / 2f, 0);
             Walkout = true;
 
         }

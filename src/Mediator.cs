@@ -352,7 +352,7 @@ public class Mediator : MonoBehaviour
         if (Dunpai.currentLiqi >= 20)
         {
             // Expects the shield fighter's second child as the effect anchor.
-            zhandoupanel.StartLizi1(Dunpai.transform.GetChild(1).transform.position);
+            zhandoupanel.StartLizi1(Dunpai.transform.GetChild(1).position);
             if (Dunpai.transform.root.name == "Player" && GameManager.Instance.xinshouyingdao == 3)
             {
                 PlayerPrefs.SetInt("xinshouyingdao", 4);
@@ -362,11 +362,11 @@ public class Mediator : MonoBehaviour
         }
         else if (Dunpai.currentLiqi >= 10 && Dunpai.currentLiqi < 20)
         {
-            zhandoupanel.StartLizi2(Dunpai.transform.GetChild(1).transform.position);
+            zhandoupanel.StartLizi2(Dunpai.transform.GetChild(1).position);
         }
         else
         {
-            zhandoupanel.StartLizi3(Dunpai.transform.GetChild(1).transform.position);
+            zhandoupanel.StartLizi3(Dunpai.transform.GetChild(1).position);
             if (Dunpai.transform.root.name == "Player" && GameManager.Instance.xinshouyingdao == 4)
             {
                 PlayerPrefs.SetInt("xinshouyingdao", 5);
@@ -376,7 +376,7 @@ public class Mediator : MonoBehaviour
         }
 
 
-        zhandoupanel.StartLizi(Dunpai.transform.GetChild(1).transform.position);
+        zhandoupanel.StartLizi(Dunpai.transform.GetChild(1).position);
         if(Hand.transform.root.name == "Player" || Dunpai.transform.root.name == "Player")
         {
             SoundManager.Instance.PlayAudioSource("pan");
@@ -556,13 +556,13 @@ public class Mediator : MonoBehaviour
                     if (isJiTui)
                     {
                         superMan.ShoudaoAttackVector = vector;
-                        NPCItem.GetComponent<Superman>().Startco(0.65f);
+                        superMan.Startco(0.65f);
                         // With knock-back, HP is floored to thousands before the fixed ZHADAN
                         // damage; without it the raw HP is used.
                         superMan.currentHP = (superMan.currentHP / 1000) * 1000;
                     }
 
-                    NPCItem.GetComponent<Superman>().currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
+                    superMan.currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
                     superMan.SetHP(true);
                     string NakeName = superMan.transform.name;
                     EnemyManager eManager = GameManager.Instance.enemyManager;
@@ -613,10 +613,10 @@ public class Mediator : MonoBehaviour
                     if (isJiTui)
                     {
                         superMan.ShoudaoAttackVector = vector;
-                        NPCItem.GetComponent<Superman>().Startco(0.65f);
+                        superMan.Startco(0.65f);
                         superMan.currentHP = (superMan.currentHP / 1000) * 1000;
                     }
-                    NPCItem.GetComponent<Superman>().currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
+                    superMan.currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
                     superMan.SetHP(true);
                     if (superMan.currentHP < 1000)
                     {
@@ -638,7 +638,7 @@ public class Mediator : MonoBehaviour
         {
             SoundManager.Instance.PlayAudioSource("boom");
             Vector3 vector = GameManager.Instance.pl.transform.position - obj.transform.position;
-            Superman superMan = GameManager.Instance.pl.GetComponent<Superman>();
+            Superman superMan = GameManager.Instance.pl;
             if (superMan.IsWudi)//敌人是无敌状态不造成伤害
             {
                 return;
@@ -649,10 +649,10 @@ public class Mediator : MonoBehaviour
                 if (isJiTui)
                 {
                     superMan.ShoudaoAttackVector = vector;
-                    GameManager.Instance.pl.GetComponent<Superman>().Startco(0.65f);
+                    superMan.Startco(0.65f);
                     superMan.currentHP = (superMan.currentHP / 1000) * 1000;
                 }
-                GameManager.Instance.pl.GetComponent<Superman>().currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
+                superMan.currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
                 superMan.SetHP(true);
                 // The player is not destroyed here; the revive panel is shown while revives are
                 // left, otherwise the match ends.

@@ -275,7 +275,7 @@ public class Player : Superman
         {
             // The camera follows in LateUpdate unless a shake is running, so the shake's own
             // positions are not overwritten.
-            cam.transform.position = new Vector3(transform.position.x , transform.position.y, -161);
+            cam.position = new Vector3(transform.position.x , transform.position.y, -161);
         }
     }
 
@@ -290,15 +290,7 @@ public class Player : Superman
             CamISDouDong = false;
             StopCoroutine(doudongco);
         }
-        try
-        {
-            doudongco = StartCoroutine(doudong());
-        }
-        catch (System.Exception)
-        {
-
-            throw;
-        }
+        doudongco = StartCoroutine(doudong());
     }
 
     /// <summary>
@@ -313,11 +305,11 @@ public class Player : Superman
             yield return new WaitForFixedUpdate();
             if (i % 2 == 0)
             {
-                cam.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, -30);
+                cam.position = new Vector3(this.transform.position.x, this.transform.position.y + 0.1f, -30);
             }
             else
             {
-                cam.transform.position = new Vector3(this.transform.position.x, this.transform.position.y - 0.1f, -30);
+                cam.position = new Vector3(this.transform.position.x, this.transform.position.y - 0.1f, -30);
             }
         }
         CamISDouDong = false;

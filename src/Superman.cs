@@ -159,8 +159,8 @@ public class Superman : MonoBehaviour
         dunpaiImage = dunpai.GetComponent<SpriteRenderer>();
         // The shield sprite is placed 1.04 units below the fighter before parenting, so it keeps
         // that offset as the fighter moves.
-        dunpai.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - 1.04f, 0);
-        dunpai.transform.SetParent(base.transform);
+        dunpai.transform.position = new Vector3(transform.position.x, transform.position.y - 1.04f, 0);
+        dunpai.transform.SetParent(transform);
         dunpai.transform.localScale = Vector3.one;
         dunpai.SetActive(false);
 
@@ -218,7 +218,7 @@ public class Superman : MonoBehaviour
 
         gameObject.SetActive(true);
         // Respawn position comes from Map.GetPos with a distance value of 7.
-        base.transform.position = Map.GetPos(7.0f);
+        transform.position = Map.GetPos(7.0f);
 
         AniManager.instance.PlayWudi(wudiTime, GameManager.Instance.playerAttrTable[Level].BiandaBeishu * 0.5f, transform);
 
@@ -681,7 +681,7 @@ public class Superman : MonoBehaviour
                     if (transform.name == "Player")
                     {
                         // For example, exp 150 toward a threshold of 600 gives a bar fill of 0.25.
-                        ExpIcon.fillAmount = ((float)exp) / ((float)GameManager.Instance.playerAttrTable[i].exp);
+                        ExpIcon.fillAmount = (float)exp / GameManager.Instance.playerAttrTable[i].exp;
                     }
                     break;
                 }
@@ -786,7 +786,7 @@ public class Superman : MonoBehaviour
         // The grid has one column per cell, and there is one cell per level above zero.
         gridGroup.constraintCount = Level + 1;
         SetHP();
-        HPPanel.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, 0);
+        HPPanel.transform.position = new Vector3(transform.position.x, transform.position.y, 0);
 
         if (transform.name == "Player")
         {

@@ -38,7 +38,7 @@ public class Zhu : Enemy
 
         if (GameManager.Instance.StopGame == false)
         {
-            HPPanel.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, 0);
+            HPPanel.transform.position = new Vector3(transform.position.x, transform.position.y, 0);
             if (ShoudaoAttack == false)
                 rigid2d.velocity = -transform.up * MoveSpeed;
         }

@@ -78,14 +78,14 @@ public class ZhuyePanelUI : MonoBehaviour {
     {
         InitShengji();
         InitGongnengPanel();
-        Transform downtf = transform.Find("Down").transform;
+        Transform downtf = transform.Find("Down");
         StartBtn = downtf.Find("StartGame").GetComponent<Button>();
         StartBtn.onClick.AddListener(StartBtnOnclick);
         PaihangbangBtn = downtf.Find("Paihangbang").GetComponent<Button>();
         PaihangbangBtn.onClick.AddListener(PaihangbangBtnOnclick);
         pifuBtn = downtf.Find("pifu").GetComponent<Button>();
 
-        center = transform.Find("Center").transform;
+        center = transform.Find("Center");
         shengjiBtn = center.Find("shengji").GetChild(0).GetComponent<Button>();
         loadingPanel = transform.Find("loading").gameObject;
         loadingPanel.SetActive(false);
@@ -170,11 +170,11 @@ public class ZhuyePanelUI : MonoBehaviour {
         Transform heroTF = center.Find("Hero");
         if (heroTF != null)
         {
-            StartFangda_co(heroTF.transform);
+            StartFangda_co(heroTF);
         }
         // Hides the upgrade button once the level-up has been granted.
         shengjiBtn.transform.parent.gameObject.SetActive(false);
-        GameManager.Instance.PlayLevelUP(heroTF.transform.position);
+        GameManager.Instance.PlayLevelUP(heroTF.position);
     }
     private void InitJieSuoPifu()
     {
@@ -285,7 +285,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         miaosuImage = miaosu.transform.Find("Image").GetComponent<Image>();
         SliderText = miaosu.transform.Find("sliderText").GetComponent<Text>();
         neirong = miaosu.transform.Find("Text").GetComponent<Text>();
-        Transform Imgtf = bg.Find("Mask").GetChild(0).transform;
+        Transform Imgtf = bg.Find("Mask").GetChild(0);
         shangzhen = new List<Transform>();
         GridSuo = new List<Transform>();
         GridBg = new List<Transform>();
@@ -425,7 +425,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         {
             // The fill is current over required, so 4 of 8 gives 0.5. It goes past 1 once the
             // requirement is exceeded; Image clamps fillAmount to 0..1.
-            miaosuImage.fillAmount = (float)GameManager.Instance.Dengji /(float)GameManager.Instance.JieSuoTable[index].duanwei;
+            miaosuImage.fillAmount = (float)GameManager.Instance.Dengji / GameManager.Instance.JieSuoTable[index].duanwei;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.Dengji, GameManager.Instance.JieSuoTable[index].duanwei);
             string neironstr = "解锁段位";
             // Rank is 1-based. With dingji = duanwei - 1, dividing by 3 gives the tier: 0 bronze,
@@ -475,7 +475,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         }
         else if (GameManager.Instance.JieSuoTable[index].jishawanjia != -1)
         {
-            miaosuImage.fillAmount = (float)GameManager.Instance.jishawanjia / (float)GameManager.Instance.JieSuoTable[index].jishawanjia;
+            miaosuImage.fillAmount = (float)GameManager.Instance.jishawanjia / GameManager.Instance.JieSuoTable[index].jishawanjia;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.jishawanjia, GameManager.Instance.JieSuoTable[index].jishawanjia);
             neirong.text = "击杀玩家" + GameManager.Instance.JieSuoTable[index].jishawanjia + "次解锁";
             if (GameManager.Instance.JieSuoTable[index].jishawanjia <= GameManager.Instance.jishawanjia)
@@ -489,7 +489,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         }
         else if (GameManager.Instance.JieSuoTable[index].dengluDay!=-1)
         {
-            miaosuImage.fillAmount = (float)GameManager.Instance.dengluDay / (float)GameManager.Instance.JieSuoTable[index].dengluDay;
+            miaosuImage.fillAmount = (float)GameManager.Instance.dengluDay / GameManager.Instance.JieSuoTable[index].dengluDay;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.dengluDay, GameManager.Instance.JieSuoTable[index].dengluDay);
             neirong.text = "登陆天数"+GameManager.Instance.JieSuoTable[index].dengluDay+"天解锁";
             if (GameManager.Instance.JieSuoTable[index].dengluDay<= GameManager.Instance.dengluDay)
@@ -502,7 +502,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         }
         else if (GameManager.Instance.JieSuoTable[index].jushu != -1)
         {
-            miaosuImage.fillAmount = (float)GameManager.Instance.jushu / (float)GameManager.Instance.JieSuoTable[index].jushu;
+            miaosuImage.fillAmount = (float)GameManager.Instance.jushu / GameManager.Instance.JieSuoTable[index].jushu;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.jushu, GameManager.Instance.JieSuoTable[index].jushu);
             neirong.text = "完成局数" + GameManager.Instance.JieSuoTable[index].jushu + "局解锁";
             if (GameManager.Instance.JieSuoTable[index].jushu <= GameManager.Instance.jushu)
@@ -516,7 +516,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         }
         else if (GameManager.Instance.JieSuoTable[index].oneNumber != -1)
         {
-            miaosuImage.fillAmount = (float)GameManager.Instance.oneNumber / (float)GameManager.Instance.JieSuoTable[index].oneNumber;
+            miaosuImage.fillAmount = (float)GameManager.Instance.oneNumber / GameManager.Instance.JieSuoTable[index].oneNumber;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.oneNumber, GameManager.Instance.JieSuoTable[index].oneNumber);
             neirong.text = "获得第一名" + GameManager.Instance.JieSuoTable[index].oneNumber + "次解锁";
             if (GameManager.Instance.JieSuoTable[index].oneNumber <= GameManager.Instance.oneNumber)
@@ -530,7 +530,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         }
         else if (GameManager.Instance.JieSuoTable[index].guanggaoNum != -1)
         {
-            miaosuImage.fillAmount = (float)GameManager.Instance.GuanggaoNum/(float) GameManager.Instance.JieSuoTable[index].guanggaoNum;
+            miaosuImage.fillAmount = (float)GameManager.Instance.GuanggaoNum / GameManager.Instance.JieSuoTable[index].guanggaoNum;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.GuanggaoNum, GameManager.Instance.JieSuoTable[index].guanggaoNum);
             neirong.text = "看广告" + GameManager.Instance.JieSuoTable[index].guanggaoNum + "次解锁";
             if (GameManager.Instance.JieSuoTable[index].guanggaoNum <= GameManager.Instance.GuanggaoNum)
@@ -595,7 +595,7 @@ public class ZhuyePanelUI : MonoBehaviour {
     private void Initduanweixiangqing() {
         DuanweiObj = transform.Find("duanweixiangqing").gameObject;
         DuanweiObj.SetActive(false);
-        Transform tf = DuanweiObj.transform.Find("bg").transform;
+        Transform tf = DuanweiObj.transform.Find("bg");
         tf.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(()=> {
             SoundManager.Instance.PlayAudioSource("dianjiyinyue");
             DuanweiObj.SetActive(false);
@@ -604,7 +604,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         DuanWeiIconText = tf.Find("Image").GetComponent<Image>();
         huadongSlider = tf.Find("Image (2)").GetComponent<RectTransform>();
         huadongSlider_Text = huadongSlider.Find("Text").GetComponent<Text>();
-        Transform tf1 = tf.transform.Find("Image (3)").transform;
+        Transform tf1 = tf.Find("Image (3)");
         dengji_slider= tf1.Find("Image (4)").GetComponent<Image>();
         //text
         xing1 = tf1.Find("Image").Find("Text").GetComponent<Text>();
@@ -661,7 +661,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         // -222.5.
         if (GameManager.Instance.Playerxingxing <= GameManager.Instance.paragraphTable[1].UnlockStar)
         {
-            float xingfloat = (float)GameManager.Instance.Playerxingxing / (float)GameManager.Instance.paragraphTable[1].UnlockStar * 0.17f;
+            float xingfloat = (float)GameManager.Instance.Playerxingxing / GameManager.Instance.paragraphTable[1].UnlockStar * 0.17f;
             dengji_slider.fillAmount = xingfloat;
             huadongSlider.localPosition = new Vector3(750 * xingfloat - 350, -95, 0);
             huadongSlider_Text.text = GameManager.Instance.Playerxingxing.ToString();
@@ -670,21 +670,21 @@ public class ZhuyePanelUI : MonoBehaviour {
         {
             // For example, with thresholds of 10 and 30 and 20 stars, fill = 10 / 20 * 0.22 + 0.17
             // = 0.28.
-            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[1].UnlockStar) / (float)(GameManager.Instance.paragraphTable[4].UnlockStar - GameManager.Instance.paragraphTable[1].UnlockStar) * 0.22f + 0.17f;
+            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[1].UnlockStar) / (GameManager.Instance.paragraphTable[4].UnlockStar - GameManager.Instance.paragraphTable[1].UnlockStar) * 0.22f + 0.17f;
             huadongSlider.localPosition = new Vector3(750 * xingfloat - 350, -95, 0);
             huadongSlider_Text.text = GameManager.Instance.Playerxingxing.ToString();
             dengji_slider.fillAmount = xingfloat;
         }
         else if (GameManager.Instance.Playerxingxing > GameManager.Instance.paragraphTable[4].UnlockStar && GameManager.Instance.Playerxingxing <= GameManager.Instance.paragraphTable[7].UnlockStar)
         {
-            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[4].UnlockStar) / (float)(GameManager.Instance.paragraphTable[7].UnlockStar - GameManager.Instance.paragraphTable[4].UnlockStar) * 0.22f + 0.39f;
+            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[4].UnlockStar) / (GameManager.Instance.paragraphTable[7].UnlockStar - GameManager.Instance.paragraphTable[4].UnlockStar) * 0.22f + 0.39f;
             huadongSlider.localPosition = new Vector3(750 * xingfloat - 350, -95, 0);
             huadongSlider_Text.text = GameManager.Instance.Playerxingxing.ToString();
             dengji_slider.fillAmount = xingfloat;
         }
         else if (GameManager.Instance.Playerxingxing > GameManager.Instance.paragraphTable[7].UnlockStar && GameManager.Instance.Playerxingxing <= GameManager.Instance.paragraphTable[10].UnlockStar)
         {
-            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[7].UnlockStar) / (float)(GameManager.Instance.paragraphTable[10].UnlockStar - GameManager.Instance.paragraphTable[7].UnlockStar) * 0.245f + 0.61f;
+            float xingfloat = (float)(GameManager.Instance.Playerxingxing - GameManager.Instance.paragraphTable[7].UnlockStar) / (GameManager.Instance.paragraphTable[10].UnlockStar - GameManager.Instance.paragraphTable[7].UnlockStar) * 0.245f + 0.61f;
             huadongSlider.localPosition = new Vector3(750 * xingfloat - 350, -95, 0);
             huadongSlider_Text.text = GameManager.Instance.Playerxingxing.ToString();
             dengji_slider.fillAmount = xingfloat;
@@ -693,7 +693,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         {
             // Above the row 10 threshold, the fill is total stars over the row 12 threshold, not a
             // continuation of the segments.
-            float xingfloat = (float)GameManager.Instance.Playerxingxing / (float)GameManager.Instance.paragraphTable[12].UnlockStar;
+            float xingfloat = (float)GameManager.Instance.Playerxingxing / GameManager.Instance.paragraphTable[12].UnlockStar;
             dengji_slider.fillAmount = xingfloat;
             huadongSlider.localPosition = new Vector3(750 * xingfloat - 350, -95, 0);
             huadongSlider_Text.text = GameManager.Instance.Playerxingxing.ToString();
@@ -949,7 +949,7 @@ public class ZhuyePanelUI : MonoBehaviour {
     /// </summary>
     IEnumerator FangdaSuoxiao(Transform tr)
     {
-        float r = tr.transform.localScale.y;
+        float r = tr.localScale.y;
         float maxR = (GameManager.Instance.playerAttrTable[2].BiandaBeishu * 1.5f);
         float step1 = (maxR - r) / 30;
         float step2 = (maxR - GameManager.Instance.playerAttrTable[2].BiandaBeishu) / 30;
@@ -969,6 +969,6 @@ public class ZhuyePanelUI : MonoBehaviour {
     }
     public void Fangda(float num, Transform tr)
     {
-        tr.transform.localScale = new Vector3(num, num, num);
+        tr.localScale = new Vector3(num, num, num);
     }
 }

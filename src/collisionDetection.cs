@@ -36,7 +36,7 @@ public class collisionDetection : MonoBehaviour
         Superman beatackobj = collision.transform.root.GetComponent<Superman>();//防守者
 
         // Comparing root names keeps a fighter's own head and hands from hitting each other.
-        if (collision.tag == "Head" && collision.transform.root.name != transform.root.transform.name && !attackobj.IsWudi && !beatackobj.IsWudi)
+        if (collision.tag == "Head" && collision.transform.root.name != transform.root.name && !attackobj.IsWudi && !beatackobj.IsWudi)
         {
             if (gameObject.tag == "Head" || gameObject.tag == "zhu")
             {
@@ -97,7 +97,7 @@ public class collisionDetection : MonoBehaviour
         {
             return;
         }
-        if (collision.tag == "Head" && collision.transform.root.name != transform.root.transform.name)
+        if (collision.tag == "Head" && collision.transform.root.name != transform.root.name)
         {
             if (gameObject.tag == "Hand")
             {
@@ -110,13 +110,13 @@ public class collisionDetection : MonoBehaviour
         }
 
         // A head touching a hand is not counted as a hand clash.
-        if (collision.tag == "Hand" && collision.transform.root.name != transform.root.transform.name && gameObject.tag != "Head")
+        if (collision.tag == "Hand" && collision.transform.root.name != transform.root.name && gameObject.tag != "Head")
         {
             Mediator.Instance.Hand_Hand(attackobj, beatackobj);
 
         }
 
-        if (collision.tag == "Dunpai" && collision.transform.root.name != transform.root.transform.name)
+        if (collision.tag == "Dunpai" && collision.transform.root.name != transform.root.name)
         {
             if (gameObject.tag == "Hand")
             {

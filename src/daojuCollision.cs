@@ -84,12 +84,12 @@ public class daojuCollision : MonoBehaviour
                 }
                 sm.ShoudaoAttackVector = fanxiang;
               
-                sm.GetComponent<Superman>().Startco(0.65f);
+                sm.Startco(0.65f);
                 // HP is rounded down to a whole thousand before damage, and anything under 1000
                 // counts as dead. For example, 3750 becomes 3000, and 2500 damage leaves 500,
                 // which kills.
                 sm.currentHP = sm.currentHP / 1000 * 1000;
-                sm.GetComponent<Superman>().currentHP -= (int)(GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang);
+                sm.currentHP -= (int)(GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang);
                 sm.SetHP(true);
                 string objname = sm.transform.name;
                 EnemyManager em = GameManager.Instance.enemyManager;
@@ -142,9 +142,9 @@ public class daojuCollision : MonoBehaviour
                 }
                 sm.ShoudaoAttackVector = fanxiang;
             
-                sm.GetComponent<Superman>().Startco(0.65f);
+                sm.Startco(0.65f);
                 sm.currentHP = sm.currentHP / 1000 * 1000;
-                sm.GetComponent<Superman>().currentHP -= (int)(GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang);
+                sm.currentHP -= (int)(GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang);
                 sm.SetHP(true);               
                 if (sm.currentHP < 1000)
                 {
@@ -167,7 +167,7 @@ public class daojuCollision : MonoBehaviour
             SoundManager.Instance.PlayAudioSource("boom");
             //炸到自己了
             Vector3 fanxiang = (GameManager.Instance.pl.transform.position - transform.position);
-            Superman sm = GameManager.Instance.pl.GetComponent<Superman>();
+            Superman sm = GameManager.Instance.pl;
             if (sm.IsWudi)
             {
                 // Returning is fine here because the player is the last group checked.

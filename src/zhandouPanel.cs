@@ -1257,7 +1257,7 @@ public class zhandouPanel : MonoBehaviour {
         {
             // _II末时间为1.2秒
             RectTransform rt = jishaParent.GetComponent<RectTransform>();
-            rt.transform.localPosition = ImagePos;
+            rt.localPosition = ImagePos;
             float jishaWidth = rt.sizeDelta.x;
             // The slide-in takes timer * 15 steps. Example: 1.2 gives 18 steps of width / 18 each,
             // from -width to 0.
@@ -1488,7 +1488,7 @@ public class zhandouPanel : MonoBehaviour {
             daojishinum -= Time.deltaTime;
             temp = (int)daojishinum;
             daojishiImage.sprite = daojishiIcon[(temp + 1)];
-            zhuanquanquan.Rotate(-zhuanquanquan.transform.forward * 360 * Time.deltaTime);
+            zhuanquanquan.Rotate(-zhuanquanquan.forward * 360 * Time.deltaTime);
             if (temp <= 0)
             {
                 IsContinue = false;
@@ -1695,7 +1695,7 @@ public class zhandouPanel : MonoBehaviour {
         selfSorce.text = GameManager.Instance.pl.Score.ToString();
         selfpaimin = transform.Find("Right_top").Find("self").Find("paimin").GetComponent<Text>();
 
-        Transform grid = transform.Find("Right_top").Find("bg").Find("grid").transform;
+        Transform grid = transform.Find("Right_top").Find("bg").Find("grid");
         // Without an enemy manager the rows are not collected. SetPaiHangText then shows nothing
         // in the grid.
         if (GameManager.Instance.enemyManager == null)
@@ -1711,8 +1711,8 @@ public class zhandouPanel : MonoBehaviour {
             }
             else
             {
-                NameText.Add(grid.GetChild(i).transform.Find("Name").gameObject.GetComponent<Text>());
-                sorceText.Add(grid.GetChild(i).transform.Find("sorce").gameObject.GetComponent<Text>());
+                NameText.Add(grid.GetChild(i).Find("Name").GetComponent<Text>());
+                sorceText.Add(grid.GetChild(i).Find("sorce").GetComponent<Text>());
             }
         }
 
