@@ -18,7 +18,7 @@ public class AniManager : MonoBehaviour {
     public Sprite pow;
     public Sprite knockout;
 
-    public GameObject widiObj;
+    public GameObject wudiObj;
 
     public Dictionary<GameObject, bool> wudiDic;
 
@@ -51,8 +51,8 @@ public class AniManager : MonoBehaviour {
 
         knockout = Resources.Load<Sprite>("UIImage/knockout");
 
-        widiObj = Resources.Load<GameObject>("UIPerfab/wudi");
-        GameObject wudiex = Instantiate(widiObj);
+        wudiObj = Resources.Load<GameObject>("UIPerfab/wudi");
+        GameObject wudiex = Instantiate(wudiObj);
         DontDestroyOnLoad(wudiex);
         wudiex.SetActive(false);
         wudiDic.Add(wudiex,true);
@@ -124,7 +124,7 @@ public class AniManager : MonoBehaviour {
         }
         if(wudiex==null)
         {
-            wudiex = GameObject.Instantiate(widiObj);
+            wudiex = GameObject.Instantiate(wudiObj);
             DontDestroyOnLoad(wudiex);
             // Added as busy; the coroutine also marks it busy before showing it.
             wudiDic.Add(wudiex,false);

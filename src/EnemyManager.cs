@@ -654,17 +654,17 @@ public class EnemyManager : MonoBehaviour
         //最近距离小于侦测距离
         if (superm != null && distance < enemy.MaxXunluo && superm.currentHP / 1000 >= (enemy.currentHP / 1000) * 2 && SuperManUtil.GetRandom(SuperManUtil.Random_RunAway(GameManager.Instance.npcGexing[(int)enemy.xingge].taopaogailv)))
         {
-            // a3 is the 0..360 angle pointing away from the threat. Adding 70..110 turns the
+            // angle starts as the 0..360 heading away from the threat. Adding 70..110 turns the
             // sprite, whose forward is its local down axis, roughly away from that threat.
-            // Example: a threat straight to the left gives a3 = 0, then 70..110.
-            Vector2 vv = enemy.transform.position - superm.transform.position;
-            float a3 = Vector2.Angle(vv, new Vector2(1, 0));
-            if (vv.y < 0)
+            // Example: a threat straight to the left gives angle = 0, then 70..110.
+            Vector2 away = enemy.transform.position - superm.transform.position;
+            float angle = Vector2.Angle(away, new Vector2(1, 0));
+            if (away.y < 0)
             {
-                a3 = 360 - a3;
+                angle = 360 - angle;
             }
-            a3 = Random.Range(a3 + 70, a3 + 110);
-            enemy.transform.localRotation = Quaternion.Euler(0, 0, a3);
+            angle = Random.Range(angle + 70, angle + 110);
+            enemy.transform.localRotation = Quaternion.Euler(0, 0, angle);
             enemy.EnemyTarget = null;
             enemy.StartTaoPao();
             enemy.XunluoJianceTimer = enemy.XunluoJianceTimer_AI;
@@ -688,7 +688,7 @@ public class EnemyManager : MonoBehaviour
                         float angles = GetAngle(enemy.EnemyTarget.transform.position, enemy.transform.position);
                         enemy.RandomAngles = angles;
                         enemy.StartLookAt(enemy.RandomAngles);
-                        enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timerk(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
+                        enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
                         enemy.zhujitimer__ = enemy.zhujitimer__AI;
                         enemy.StopAIXunLu();
                     }
@@ -699,14 +699,14 @@ public class EnemyManager : MonoBehaviour
 
                 if (SuperManUtil.GetRandom(SuperManUtil.Random_RunAway(GameManager.Instance.npcGexing[(int)enemy.xingge].taopaogailv)))
                 {
-                    Vector2 vv = enemy.transform.position - superm.transform.position;
-                    float a3 = Vector2.Angle(vv, new Vector2(1, 0));
-                    if (vv.y < 0)
+                    Vector2 away = enemy.transform.position - superm.transform.position;
+                    float angle = Vector2.Angle(away, new Vector2(1, 0));
+                    if (away.y < 0)
                     {
-                        a3 = 360 - a3;
+                        angle = 360 - angle;
                     }
-                    a3 = Random.Range(a3 + 70, a3 + 110);
-                    enemy.transform.localRotation = Quaternion.Euler(0, 0, a3);
+                    angle = Random.Range(angle + 70, angle + 110);
+                    enemy.transform.localRotation = Quaternion.Euler(0, 0, angle);
                     enemy.EnemyTarget = null;
                     enemy.StartTaoPao();
                     enemy.XunluoJianceTimer = enemy.XunluoJianceTimer_AI;
@@ -734,7 +734,7 @@ public class EnemyManager : MonoBehaviour
                             float angles = GetAngle(enemy.EnemyTarget.transform.position, enemy.transform.position);
                             enemy.RandomAngles = angles;
                             enemy.StartLookAt(enemy.RandomAngles);
-                            enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timerk(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
+                            enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
                             enemy.zhujitimer__ = enemy.zhujitimer__AI;
                             enemy.StopAIXunLu();
                         }
@@ -751,7 +751,7 @@ public class EnemyManager : MonoBehaviour
                         float angles = GetAngle(enemy.EnemyTarget.transform.position, enemy.transform.position);
                         enemy.RandomAngles = angles;
                         enemy.StartLookAt(enemy.RandomAngles);
-                        enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timerk(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
+                        enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
                         enemy.zhujitimer__ = enemy.zhujitimer__AI;
                         enemy.StopAIXunLu();
                     }
@@ -961,12 +961,12 @@ public class EnemyManager : MonoBehaviour
     {
         // Each creature gets its own Seeker for pathfinding. Adding it to the list stops the spawn
         // timer until the list is empty again.
-        GameObject perDaoju = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("PlayerFab/zhu"));
-        Zhu zhu = perDaoju.AddComponent<Zhu>();
-        zhu.seeker = perDaoju.AddComponent<Seeker>();
+        GameObject perZhu = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("PlayerFab/zhu"));
+        Zhu zhu = perZhu.AddComponent<Zhu>();
+        zhu.seeker = perZhu.AddComponent<Seeker>();
         CaiDanZhuNum.Add(zhu);
-        perDaoju.AddComponent<collisionDetection>();
-        perDaoju.transform.position = pos;
+        perZhu.AddComponent<collisionDetection>();
+        perZhu.transform.position = pos;
     }
 
     /// <summary>
@@ -1029,16 +1029,16 @@ public class EnemyManager : MonoBehaviour
     public int GetMaxNumLevel()
     {
         // Counts how many enemies share the highest level.
-        int level = 0;
-        int num = GetMaxLevel();
+        int count = 0;
+        int maxLevel = GetMaxLevel();
         foreach (var item in EnemyDic.Values)
         {
-            if (item.Level == num)
+            if (item.Level == maxLevel)
             {
-                level++;
+                count++;
             }
         }
-        return level;
+        return count;
     }
 
     /// <summary>

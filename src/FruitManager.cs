@@ -33,13 +33,13 @@ public class FruitManager : MonoBehaviour
             // Timer starts at 0, so the first wave spawns on the first running frame and then
             // every 15 seconds.
             timer =15;
-            CrateAllFruit();
+            CreateAllFruit();
         }
     }
 
 
     
-    void CrateAllFruit()
+    void CreateAllFruit()
     {
         // Three fruits per NPC plus three, e.g. 4 NPCs give 15 fruits.
         int count = GameManager.Instance.enemyManager.NPCManager.Count * 3 + 3;
@@ -117,10 +117,10 @@ public class FruitManager : MonoBehaviour
     {
         Vector3 pos=Vector3.zero;
 
-        int time = 1;
+        int tries = 1;
         do
         {
-            time++;
+            tries++;
             float x = 0;
             float y = 0;
             // Once the circle is wider than half the map the whole map is sampled; otherwise a
@@ -154,24 +154,24 @@ public class FruitManager : MonoBehaviour
                     }
                     else
                     {
-                        bool flag = true;
+                        bool free = true;
                         foreach (var item in FuritObj.Keys)
                         {
 
                             if (Vector3.Distance(item.transform.position, pos) <= rdis)
                             {
-                                flag = false;
+                                free = false;
                                 break;
                             }
                         }
 
                         if(Vector3.Distance(GameManager.Instance.pl.transform.position, pos) <= rdis)
                         {
-                            flag = false;
+                            free = false;
                            
                         }
 
-                        if (flag)
+                        if (free)
                         {
                             return pos;
                         }
@@ -180,7 +180,7 @@ public class FruitManager : MonoBehaviour
                 
             }
 
-        } while (time < 500);
+        } while (tries < 500);
 
         // Sentinel off the play plane when every attempt failed; callers get this instead of a
         // valid spot.

@@ -454,17 +454,17 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g = LitJson.JsonMapper.ToObject<List<ParagraphTable>>(text);
+        var paragraphRows = LitJson.JsonMapper.ToObject<List<ParagraphTable>>(text);
 
-        for (int i = 0; i < g.Count; i++)
+        for (int i = 0; i < paragraphRows.Count; i++)
         {
-            if (!paragraphTable.ContainsKey(g[i].Level))
+            if (!paragraphTable.ContainsKey(paragraphRows[i].Level))
             {
-                paragraphTable.Add(g[i].Level, g[i]);
+                paragraphTable.Add(paragraphRows[i].Level, paragraphRows[i]);
 
             }
         }
-        g = null;
+        paragraphRows = null;
 
         json = Resources.Load<TextAsset>("jiaosheshuxingbiao");
         text = json.text;
@@ -477,16 +477,16 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g1 = LitJson.JsonMapper.ToObject<List<PlayerAttr>>(text);
-        for (int i = 0; i < g1.Count; i++)
+        var playerAttrRows = LitJson.JsonMapper.ToObject<List<PlayerAttr>>(text);
+        for (int i = 0; i < playerAttrRows.Count; i++)
         {
-            if (!playerAttrTable.ContainsKey(g1[i].Level))
+            if (!playerAttrTable.ContainsKey(playerAttrRows[i].Level))
             {
-                playerAttrTable.Add(g1[i].Level, g1[i]);
+                playerAttrTable.Add(playerAttrRows[i].Level, playerAttrRows[i]);
 
             }
         }
-        g1 = null;
+        playerAttrRows = null;
 
         json = Resources.Load<TextAsset>("global");
         text = json.text;
@@ -499,12 +499,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g2 = LitJson.JsonMapper.ToObject<List<ConstData>>(text);
+        var constRows = LitJson.JsonMapper.ToObject<List<ConstData>>(text);
         // Only the last row of global survives, so the file is expected to hold a single ConstData
         // entry.
-        for (int i = 0; i < g2.Count; i++)
+        for (int i = 0; i < constRows.Count; i++)
         {
-            constData = g2[i];
+            constData = constRows[i];
         }
 
 
@@ -519,12 +519,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g3 = LitJson.JsonMapper.ToObject<List<JiangliStar>>(text);
-        for (int i = 0; i < g3.Count; i++)
+        var jiangliRows = LitJson.JsonMapper.ToObject<List<JiangliStar>>(text);
+        for (int i = 0; i < jiangliRows.Count; i++)
         {
-            if (!jiangliStar.ContainsKey(g3[i].paiming))
+            if (!jiangliStar.ContainsKey(jiangliRows[i].paiming))
             {
-                jiangliStar.Add(g3[i].paiming, g3[i]);
+                jiangliStar.Add(jiangliRows[i].paiming, jiangliRows[i]);
 
             }
         }
@@ -539,12 +539,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g4 = LitJson.JsonMapper.ToObject<List<JiDaColor>>(text);
-        for (int i = 0; i < g4.Count; i++)
+        var colorRows = LitJson.JsonMapper.ToObject<List<JiDaColor>>(text);
+        for (int i = 0; i < colorRows.Count; i++)
         {
-            if (!JiDaTable.ContainsKey(g4[i].id))
+            if (!JiDaTable.ContainsKey(colorRows[i].id))
             {
-                JiDaTable.Add(g4[i].id, g4[i].color.ToUpper());
+                JiDaTable.Add(colorRows[i].id, colorRows[i].color.ToUpper());
 
             }
         }
@@ -559,12 +559,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g5 = LitJson.JsonMapper.ToObject<List<DaoJuData>>(text);
-        for (int i = 0; i < g5.Count; i++)
+        var daojuRows = LitJson.JsonMapper.ToObject<List<DaoJuData>>(text);
+        for (int i = 0; i < daojuRows.Count; i++)
         {
-            if (!daojuTable.ContainsKey((DaoJuType)g5[i].daojuType))
+            if (!daojuTable.ContainsKey((DaoJuType)daojuRows[i].daojuType))
             {
-                daojuTable.Add((DaoJuType)g5[i].daojuType, g5[i]);
+                daojuTable.Add((DaoJuType)daojuRows[i].daojuType, daojuRows[i]);
             }
         }
         json = Resources.Load<TextAsset>("caizhu");
@@ -578,12 +578,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g6 = LitJson.JsonMapper.ToObject<List<CaiZhu>>(text);
-        for (int i = 0; i < g6.Count; i++)
+        var caizhuRows = LitJson.JsonMapper.ToObject<List<CaiZhu>>(text);
+        for (int i = 0; i < caizhuRows.Count; i++)
         {
-            if (!caizhuTable.ContainsKey((DaoJuType)g6[i].daojuType))
+            if (!caizhuTable.ContainsKey((DaoJuType)caizhuRows[i].daojuType))
             {
-                caizhuTable.Add((DaoJuType)g6[i].daojuType, g6[i]);
+                caizhuTable.Add((DaoJuType)caizhuRows[i].daojuType, caizhuRows[i]);
             }
         }
         json = Resources.Load<TextAsset>("pifuTable");
@@ -597,12 +597,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g7 = LitJson.JsonMapper.ToObject<List<JieSuo>>(text);
-        for (int i = 0; i < g7.Count; i++)
+        var jieSuoRows = LitJson.JsonMapper.ToObject<List<JieSuo>>(text);
+        for (int i = 0; i < jieSuoRows.Count; i++)
         {
-            if (!JieSuoTable.ContainsKey(g7[i].HeroId))
+            if (!JieSuoTable.ContainsKey(jieSuoRows[i].HeroId))
             {
-                JieSuoTable.Add(g7[i].HeroId, g7[i]);
+                JieSuoTable.Add(jieSuoRows[i].HeroId, jieSuoRows[i]);
             }
         }
         json = Resources.Load<TextAsset>("furitTable");
@@ -616,12 +616,12 @@ public class GameManager : MonoBehaviour
                 text = w.text;
             }
         }
-        var g9 = LitJson.JsonMapper.ToObject<List<Furit>>(text);
-        for (int i = 0; i < g9.Count; i++)
+        var furitRows = LitJson.JsonMapper.ToObject<List<Furit>>(text);
+        for (int i = 0; i < furitRows.Count; i++)
         {
-            if (!FuritTable.ContainsKey(g9[i].id))
+            if (!FuritTable.ContainsKey(furitRows[i].id))
             {
-                FuritTable.Add(g9[i].id, g9[i]);
+                FuritTable.Add(furitRows[i].id, furitRows[i]);
             }
         }
         //npc个性

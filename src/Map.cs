@@ -46,11 +46,11 @@ public class Map : MonoBehaviour
     {
         Vector3 pos = Vector3.zero;
 
-        int iii = 1;
+        int tries = 1;
 
         do
         {
-            iii++;
+            tries++;
 
             float x = 0;
             float y = 0;
@@ -93,26 +93,26 @@ public class Map : MonoBehaviour
                 }
                 else
                 {
-                    bool b = true;
+                    bool free = true;
                     foreach (GameObject item in GameManager.Instance.enemyManager.NPCManager.Values)
                     {
                         if (Vector3.Distance(item.transform.position, pos) <= rdis)
                         {
-                            b = false;
+                            free = false;
                         }
                     }
                     if (Vector3.Distance(GameManager.Instance.pl.transform.position, pos) <= rdis*2)
                     {
-                        b = false;
+                        free = false;
                     }
 
-                    if (b)
+                    if (free)
                     {
                         return pos;
                     }
                 }
             }
-        } while (iii < 500);
+        } while (tries < 500);
 
         // The z of -10 marks failure; callers check z == 0 to tell a real point from this one.
         return new Vector3(-10f, -10f, -10f);

@@ -132,8 +132,8 @@ public class Mediator : MonoBehaviour
         Head.currentHP = (Head.currentHP / 1000) * 1000;
         if (GameManager.Instance.playerAttrTable.ContainsKey(Head.Level))
             Hand.GetExp(GameManager.Instance.playerAttrTable[Head.Level].Attack_exp);
-        string NakeName = Head.transform.name;
-        if (NakeName != "Player")
+        string objname = Head.transform.name;
+        if (objname != "Player")
         {
             if (Head.supertype == SuperManTyep.ENEMY)
             {
@@ -221,7 +221,7 @@ public class Mediator : MonoBehaviour
             // if the victim respawns.
             Head.IsDie = true;
             Hand.KillMaxSuperman += 1;
-            if (NakeName == "Player")
+            if (objname == "Player")
             {
                 // The player can revive while FuhuoCiShu is below MaxFuhuo; otherwise the match
                 // ends. Both branches return early and skip SetHP.
@@ -275,14 +275,14 @@ public class Mediator : MonoBehaviour
                     {
                         // A removed fighter moves from EnemyDic to DieNPC; NPCManager's count
                         // decides when the match is won.
-                        if (EManager.NPCManager.ContainsKey(NakeName))
-                            EManager.NPCManager.Remove(NakeName);
-                        if (EManager.EnemyDic.ContainsKey(NakeName))
+                        if (EManager.NPCManager.ContainsKey(objname))
+                            EManager.NPCManager.Remove(objname);
+                        if (EManager.EnemyDic.ContainsKey(objname))
                         {
-                            if (!EManager.DieNPC.ContainsKey(NakeName))
-                                EManager.DieNPC.Add(NakeName, EManager.EnemyDic[NakeName]);
+                            if (!EManager.DieNPC.ContainsKey(objname))
+                                EManager.DieNPC.Add(objname, EManager.EnemyDic[objname]);
 
-                            EManager.EnemyDic.Remove(NakeName);
+                            EManager.EnemyDic.Remove(objname);
                         }
                         Destroy(Head.transform.gameObject);
                     }
@@ -293,14 +293,14 @@ public class Mediator : MonoBehaviour
                 }
                 else
                 {
-                    if (EManager.NPCManager.ContainsKey(NakeName))
-                        EManager.NPCManager.Remove(NakeName);
-                    if (EManager.EnemyDic.ContainsKey(NakeName))
+                    if (EManager.NPCManager.ContainsKey(objname))
+                        EManager.NPCManager.Remove(objname);
+                    if (EManager.EnemyDic.ContainsKey(objname))
                     {
-                        if (!EManager.DieNPC.ContainsKey(NakeName))
-                            EManager.DieNPC.Add(NakeName, EManager.EnemyDic[NakeName]);
+                        if (!EManager.DieNPC.ContainsKey(objname))
+                            EManager.DieNPC.Add(objname, EManager.EnemyDic[objname]);
 
-                        EManager.EnemyDic.Remove(NakeName);
+                        EManager.EnemyDic.Remove(objname);
                     }
                     Destroy(Head.transform.gameObject);
                 }
@@ -564,18 +564,18 @@ public class Mediator : MonoBehaviour
 
                     superMan.currentHP -= (int)GameManager.Instance.daojuTable[DaoJuType.ZHADAN].zengjialiang;
                     superMan.SetHP(true);
-                    string NakeName = superMan.transform.name;
+                    string objname = superMan.transform.name;
                     EnemyManager eManager = GameManager.Instance.enemyManager;
                     if (superMan.currentHP < 1000)
                     {
-                        if (eManager.NPCManager.ContainsKey(NakeName))
-                            eManager.NPCManager.Remove(NakeName);
-                        if (eManager.EnemyDic.ContainsKey(NakeName))
+                        if (eManager.NPCManager.ContainsKey(objname))
+                            eManager.NPCManager.Remove(objname);
+                        if (eManager.EnemyDic.ContainsKey(objname))
                         {
-                            if (!eManager.DieNPC.ContainsKey(NakeName))
-                                eManager.DieNPC.Add(NakeName, eManager.EnemyDic[NakeName]);
+                            if (!eManager.DieNPC.ContainsKey(objname))
+                                eManager.DieNPC.Add(objname, eManager.EnemyDic[objname]);
 
-                            eManager.EnemyDic.Remove(NakeName);
+                            eManager.EnemyDic.Remove(objname);
                         }
                         Destroy(superMan.transform.gameObject);
                         if (eManager.NPCManager.Count == 0)

@@ -48,12 +48,12 @@ public class Player : Superman
         GameManager.Instance.zhuyeRect.gameObject.SetActive(false);
         GameManager.Instance.zhandouScript.gameObject.SetActive(true);
 
-        float ff = 4;
-        Camera cc = cam.GetComponent<Camera>();
+        float size = 4;
+        Camera camera = cam.GetComponent<Camera>();
         for (int i = 0; i < 50; i++)
         {
-            ff += 0.16f;
-            cc.orthographicSize = ff;
+            size += 0.16f;
+            camera.orthographicSize = size;
             yield return new WaitForSeconds(0.01f);
         }
 

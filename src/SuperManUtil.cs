@@ -44,7 +44,7 @@ public static class SuperManUtil
         return Random.Range(Paragraph.Attact_Random_DOWN, Paragraph.Attact_Random_UP) * gexing;
     }
 
-    public static float Random_fllowUP_NPC_timerk(float gexing)
+    public static float Random_fllowUP_NPC_timer(float gexing)
     {
         return Random.Range(Paragraph.fllowUP_NPC_timer_DOWN, Paragraph.fllowUP_NPC_timer_UP) * gexing;
     }

@@ -450,12 +450,12 @@ public class Superman : MonoBehaviour
                     Vector2 v = enemyTr.position - transform.position;
                     // Vector2.Angle only returns 0..180, so a negative y mirrors it to 180..360
                     // for a full-circle angle. The +90 then aligns it with the sprite's facing.
-                    var dd = Vector2.Angle(v, new Vector2(1, 0));
+                    var angle = Vector2.Angle(v, new Vector2(1, 0));
                     if (v.y < 0)
                     {
-                        dd = 360 - dd;
+                        angle = 360 - angle;
                     }
-                    RandomAngles = dd+90;
+                    RandomAngles = angle+90;
                         //朝向对面玩家
                         transform.localRotation = Quaternion.Euler(0, 0, RandomAngles);
                     XiaohaoLiqi();
@@ -492,20 +492,20 @@ public class Superman : MonoBehaviour
 
         // Atan on y/x gives only -90..90, so the branches below pick the quadrant. When x is 0 or
         // y is 0 with x positive, rotate stays 0 before the offsets.
-        float dd2 = Mathf.Atan(v.y/v.x)* Mathf.Rad2Deg;
+        float angle = Mathf.Atan(v.y/v.x)* Mathf.Rad2Deg;
 
         float rotate=0 ;
 
         if (v.x > 0 && v.y > 0)
         {
-            rotate = dd2 - 360;
+            rotate = angle - 360;
         }else if (v.x > 0 && v.y < 0)
         {
-            rotate = dd2;
+            rotate = angle;
         }
         else if (v.x < 0)
         {
-            rotate = dd2 - 180;
+            rotate = angle - 180;
         }
         rotate -= transform.position.z;
         rotate += 90;
@@ -794,11 +794,11 @@ public class Superman : MonoBehaviour
 
             for (int i = 0; i < 3; i++)
             {
-                GameObject obj2 = Instantiate(Resources.Load<GameObject>("UIPerfab/EXP"));
-                obj2.SetActive(false);
-                expText.Add(obj2.GetComponent<Text>());
-                obj2.transform.SetParent(HPPanel.transform);
-                obj2.transform.localScale = Vector3.one;
+                GameObject expTextObj = Instantiate(Resources.Load<GameObject>("UIPerfab/EXP"));
+                expTextObj.SetActive(false);
+                expText.Add(expTextObj.GetComponent<Text>());
+                expTextObj.transform.SetParent(HPPanel.transform);
+                expTextObj.transform.localScale = Vector3.one;
             }
         }
     }

@@ -14,7 +14,7 @@ public class ZhuyePanelUI : MonoBehaviour {
     public Button PaihangbangBtn;
     public Button pifuBtn;
     Image quanquanIcon;
-    bool GongNengPAnel;
+    bool GongNengPanel;
     Image LevelIcon;
     Image Bigduanwei;
     Image Smallduanwei;
@@ -205,10 +205,10 @@ public class ZhuyePanelUI : MonoBehaviour {
         Umeng.Analytics.Event("jiesuoPifu", dic);
 
         pifujiesuo.gameObject.SetActive(true);
-        bool falg = true;
+        bool flag = true;
         // Destroy only takes effect at the end of the frame, so Find would keep returning the same
         // child. Detaching it first lets the loop move on and stop once no "Hero" child remains.
-        while (falg)
+        while (flag)
         {
             Transform heroTF = pifujiesuo.Find("Hero").Find("Hero");
             if (heroTF != null)
@@ -218,7 +218,7 @@ public class ZhuyePanelUI : MonoBehaviour {
             }
             else
             {
-                falg = false;
+                flag = false;
             }
         }
         jiesuoshangzheng = index;
@@ -365,7 +365,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         shangzhen[GameManager.Instance.HeroId - 1].gameObject.SetActive(true);
     }
     private void GridListBtnOnClick(GameObject obj) {
-        int a = 1;
+        int id = 1;
         
         // The single shared frame object is moved under the clicked cell, so only one cell is
         // highlighted at a time.
@@ -384,24 +384,24 @@ public class ZhuyePanelUI : MonoBehaviour {
         // "SkeletonGraphic (n)(Clone)". Splitting on '(' and ')' gives ["SkeletonGraphic ", "n",
         // "", "Clone", ""], and element 1 is the skin id. The handler does nothing if the parse
         // fails.
-        if (int.TryParse(obj.name.Split('(', ')')[1], out a))
+        if (int.TryParse(obj.name.Split('(', ')')[1], out id))
         {
-            if (a== GameManager.Instance.HeroId)
+            if (id== GameManager.Instance.HeroId)
             {
                 miaosu.SetActive(true);
                 ShangzhenBtn.gameObject.SetActive(false);
                 ResetPanel();
                 // Called after ResetPanel for the same reason: to put the selected skin's unlock
                 // text back.
-                IsJieSuo(a);
-                ShangZhenIndex(a);
+                IsJieSuo(id);
+                ShangZhenIndex(id);
             }
             else
             {
-                ShangZhenIndex(a);
-                SelectIndex = a;
+                ShangZhenIndex(id);
+                SelectIndex = id;
                 // Locked skins show their progress panel instead of the equip button.
-                if (IsJieSuo(a))
+                if (IsJieSuo(id))
                 {
                     ShangzhenBtn.gameObject.SetActive(true);
                     miaosu.SetActive(false);
@@ -428,26 +428,26 @@ public class ZhuyePanelUI : MonoBehaviour {
             miaosuImage.fillAmount = (float)GameManager.Instance.Dengji / GameManager.Instance.JieSuoTable[index].duanwei;
             SliderText.text = string.Format("{0}/{1}", GameManager.Instance.Dengji, GameManager.Instance.JieSuoTable[index].duanwei);
             string neironstr = "解锁段位";
-            // Rank is 1-based. With dingji = duanwei - 1, dividing by 3 gives the tier: 0 bronze,
+            // Rank is 1-based. With dengji = duanwei - 1, dividing by 3 gives the tier: 0 bronze,
             // 1 silver, 2 gold, 3 diamond. duanwei % 3 gives the sub-rank: 1 is Ⅰ, 2 is Ⅱ, 0 is Ⅲ.
-            // For example, duanwei 5 gives dingji 4, which is silver Ⅱ, and duanwei 3 gives bronze
+            // For example, duanwei 5 gives dengji 4, which is silver Ⅱ, and duanwei 3 gives bronze
             // Ⅲ.
-            int dingji = GameManager.Instance.JieSuoTable[index].duanwei-1;
+            int dengji = GameManager.Instance.JieSuoTable[index].duanwei-1;
             //青铜3级 0-青铜 1-白银 2-黄金 3-钻石 =》dengji/3
             //级别 dengji%3==0-Ⅲ dengji%3==1-Ⅰ dengji%3==2-Ⅱ
-            if (dingji / 3 == 0)
+            if (dengji / 3 == 0)
             {
                 neironstr += "青铜";
             }
-            if (dingji/3==1)
+            if (dengji/3==1)
             {
                 neironstr += "白银";
             }
-            if (dingji / 3 == 2)
+            if (dengji / 3 == 2)
             {
                 neironstr += "黄金";
             }
-            if (dingji / 3 == 3)
+            if (dengji / 3 == 3)
             {
                 neironstr += "钻石";
             }
@@ -546,8 +546,8 @@ public class ZhuyePanelUI : MonoBehaviour {
     }
     private void ShangZhenIndex(int index)
     {
-        bool falg = true;
-        while (falg)
+        bool flag = true;
+        while (flag)
         {
             // Same detach-then-destroy loop as in ShowJieSuoPifu. Without SetParent(null) this
             // loop would never end.
@@ -559,7 +559,7 @@ public class ZhuyePanelUI : MonoBehaviour {
             }
             else
             {
-                falg = false;
+                flag = false;
             }
         }
         GameObject go = Instantiate(Resources.Load<GameObject>(string.Format("PlayerFabUI/SkeletonGraphic ({0})", index)));
@@ -735,7 +735,7 @@ public class ZhuyePanelUI : MonoBehaviour {
         duanweitisheng.SetActive(false);
     }
     public void InitGongnengPanel() {
-        GongNengPAnel = false;
+        GongNengPanel = false;
         Transform toptf = transform.Find("top");
         quanquanIcon = toptf.Find("Image").GetComponent<Image>();
         SetBtn = toptf.Find("Set").GetComponent<Button>();
@@ -804,8 +804,8 @@ public class ZhuyePanelUI : MonoBehaviour {
     void SetBtnOnClick()
     {
         SoundManager.Instance.PlayAudioSource("dianjiyinyue");
-        GongNengPAnel = !GongNengPAnel;
-        gongneng.gameObject.SetActive(GongNengPAnel);
+        GongNengPanel = !GongNengPanel;
+        gongneng.gameObject.SetActive(GongNengPanel);
     }
     public void InitDuanwei()
     {

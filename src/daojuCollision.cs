@@ -62,14 +62,14 @@ public class daojuCollision : MonoBehaviour
         GameManager.Instance.zhandouScript.StartBoom(transform.position);
         // NPCManager.Values is copied first because kills below remove entries, and changing a
         // Dictionary while enumerating it throws InvalidOperationException.
-        List<GameObject> Ismove = new List<GameObject>();
+        List<GameObject> NPCList = new List<GameObject>();
         foreach (var item in GameManager.Instance.enemyManager.NPCManager.Values)
         {
-            Ismove.Add(item);
+            NPCList.Add(item);
         }
-        for (int i = 0; i < Ismove.Count; i++)
+        for (int i = 0; i < NPCList.Count; i++)
         {
-            GameObject s = Ismove[i];
+            GameObject s = NPCList[i];
             // The radius is inclusive, so a target exactly ZhaDan away is still hit.
             if (Vector3.Distance(transform.position, s.transform.position) <= GameManager.Instance.constData.ZhaDan)
             {
@@ -123,15 +123,15 @@ public class daojuCollision : MonoBehaviour
         }
         // The list is reused for the Zhu snapshot, because CaiDanZhuNum is also modified inside
         // the loop.
-        Ismove.Clear();
+        NPCList.Clear();
 
         foreach (Zhu item in GameManager.Instance.enemyManager.CaiDanZhuNum)
         {
-            Ismove.Add(item.gameObject);
+            NPCList.Add(item.gameObject);
         }
-        for (int i = 0; i < Ismove.Count; i++)
+        for (int i = 0; i < NPCList.Count; i++)
         {
-            GameObject s = Ismove[i];
+            GameObject s = NPCList[i];
             if (Vector3.Distance(transform.position, s.transform.position) <= GameManager.Instance.constData.ZhaDan)
             {
                 Vector3 fanxiang = (s.transform.position - transform.position);

@@ -45,7 +45,7 @@ public class zhandouPanel : MonoBehaviour {
     float liziPausetimer_UP = 0.4f;   //力气暂停之上保留时间
     float liziPausetimer_Down = 0.2f;   //力气暂停之下保留时间
 
-    List<Image> Allduwnwei;      //所有玩家的段位图标
+    List<Image> Allduanwei;      //所有玩家的段位图标
     List<Text> AllName;           //所有玩家的名字
     List<Text> Allxingxing;       //所有玩家的星星数量
 
@@ -1029,7 +1029,7 @@ public class zhandouPanel : MonoBehaviour {
 
     private void InitJieSuanJiemian()
     {
-        Allduwnwei = new List<Image>();
+        Allduanwei = new List<Image>();
         AllName = new List<Text>();
         Allxingxing = new List<Text>();
 
@@ -1046,7 +1046,7 @@ public class zhandouPanel : MonoBehaviour {
         for (int i = 0; i < grid.childCount; i++)
         {
             Transform child = grid.GetChild(i);
-            Allduwnwei.Add(child.Find("duanweiIcon").GetComponent<Image>());
+            Allduanwei.Add(child.Find("duanweiIcon").GetComponent<Image>());
             AllName.Add(child.Find("Name").GetComponent<Text>());
             Allxingxing.Add(child.Find("sorce").GetComponent<Text>());
         }
@@ -1245,15 +1245,15 @@ public class zhandouPanel : MonoBehaviour {
     IEnumerator HideJiShaParent()
     {
         // 取出队头击杀i息
-        JIShaClass JiSha1 = queuejisha.Peek();
+        JIShaClass jiSha = queuejisha.Peek();
         // 显示界面
         jishaParent.SetActive(true);
-        HandText.text = JiSha1.HandName;
-        HeadText.text = JiSha1.HeadName;
+        HandText.text = jiSha.HandName;
+        HeadText.text = jiSha.HeadName;
 
         // A timer of 2 or more skips the slide animation. The panel is left showing with that text
         // and is not hidden here, which the death screen uses with a timer of 1000.
-        if (JiSha1.timer < 2f)
+        if (jiSha.timer < 2f)
         {
             // _II末时间为1.2秒
             RectTransform rt = jishaParent.GetComponent<RectTransform>();
@@ -1261,7 +1261,7 @@ public class zhandouPanel : MonoBehaviour {
             float jishaWidth = rt.sizeDelta.x;
             // The slide-in takes timer * 15 steps. Example: 1.2 gives 18 steps of width / 18 each,
             // from -width to 0.
-            int r = (int)(JiSha1.timer * 15);
+            int r = (int)(jiSha.timer * 15);
             float temp = jishaWidth / r;  //老子动画时间
             float posx = -jishaWidth;
 
@@ -1956,13 +1956,13 @@ public class zhandouPanel : MonoBehaviour {
             }
 
 
-            for (int i = 0; i < Allduwnwei.Count; i++)
+            for (int i = 0; i < Allduanwei.Count; i++)
             {
                 if (sortstr.Count > i)
                 {
                     // Other players get a random level icon from the first 12. Only the player's
                     // icon reflects the real level.
-                    Allduwnwei[i].sprite = GameManager.Instance.LevelIcons[UnityEngine.Random.Range(0, 12)];
+                    Allduanwei[i].sprite = GameManager.Instance.LevelIcons[UnityEngine.Random.Range(0, 12)];
                     if (GameManager.Instance.enemyManager.EnemyDic.ContainsKey(sortstr[i]))
                     {
                         AllName[i].text = GameManager.Instance.enemyManager.EnemyDic[sortstr[i]].PlayerName;
@@ -1975,16 +1975,16 @@ public class zhandouPanel : MonoBehaviour {
                     if (sortstr[i] == "Player")
                     {
                         AllName[i].text = GameManager.Instance.PlayerName;
-                        Allduwnwei[i].sprite = GameManager.Instance.LevelIcons[GameManager.Instance.Dengji - 1];
+                        Allduanwei[i].sprite = GameManager.Instance.LevelIcons[GameManager.Instance.Dengji - 1];
                     }
                     // The reward shown on each row depends only on the row's position, read from
                     // jiangliStar with keys starting at 1.
                     Allxingxing[i].text = GameManager.Instance.jiangliStar[i + 1].star.ToString();
-                    Allduwnwei[i].transform.parent.gameObject.SetActive(true);
+                    Allduanwei[i].transform.parent.gameObject.SetActive(true);
                 }
                 else
                 {
-                    Allduwnwei[i].transform.parent.gameObject.SetActive(false);
+                    Allduanwei[i].transform.parent.gameObject.SetActive(false);
                 }
             }
         }
