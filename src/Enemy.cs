@@ -16,8 +16,8 @@ public class Enemy : Superman
 
     public float Walltimer;
     public bool WallBool;
-    public float zhujitimer__;
-    public float zhujitimer__AI;
+    public float ZhuijiJianceTimer;
+    public float ZhuijiJianceTimer_AI;
 
     public float MaxXunluo;
     public float XunluoJianceTimer;
@@ -37,7 +37,7 @@ public class Enemy : Superman
         // The fixed-step timers assume a 0.02 s physics step; a different Time.fixedDeltaTime
         // changes their real durations.
         AIPathTimer -= 0.02f;
-        SetHPSilder();
+        SetHPSlider();
 
         // Near the zone edge a new patrol point is requested at most once per second.
         if (Vector3.Distance(transform.position, Map.pos) >= Map.Rad-Map.Weixianquyu)
@@ -83,7 +83,7 @@ public class Enemy : Superman
             if (DuquanTimer >= 1)
             {
                 currentHP -= 1000;
-                SetHPSilder();
+                SetHPSlider();
                 // Below 1000 HP the fighter dies. Within MaxFuhuo revives, Random.Range(0,100) <=
                 // FuHuo_Enemy chooses removal and the rest reset. After the revives run out,
                 // removal always follows.

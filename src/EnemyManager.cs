@@ -222,7 +222,7 @@ public class EnemyManager : MonoBehaviour
             if (enemy.AIState == EnemyAIState.ATTACK)
             {
                 enemy.ZhuijiTimer -= Time.deltaTime;
-                enemy.zhujitimer__ -= Time.deltaTime;
+                enemy.ZhuijiJianceTimer -= Time.deltaTime;
             }
             if (enemy.AIState == EnemyAIState.TAOPAO)
             {
@@ -231,7 +231,7 @@ public class EnemyManager : MonoBehaviour
 
             if (enemy.AIState == EnemyAIState.FANGYU)
             {
-                enemy.totleFanyuTimer -= Time.deltaTime;
+                enemy.totalFangyuTimer -= Time.deltaTime;
             }
         }
     }
@@ -466,7 +466,7 @@ public class EnemyManager : MonoBehaviour
         enemy.XunluoJianceTimer_AI = 0.1f;
 
         //初始化追击检测时间
-        enemy.zhujitimer__AI = 0.2f;
+        enemy.ZhuijiJianceTimer_AI = 0.2f;
         // Patrol starts with its check timer full, so the first target scan runs 0.1 s after
         // spawn.
         enemy.XunluoJianceTimer = enemy.XunluoJianceTimer_AI;
@@ -501,7 +501,7 @@ public class EnemyManager : MonoBehaviour
             case EnemyAIState.ATTACK:
                 enemy.StopAIXunLu();
                 // The chase ends when ZhuijiTimer runs out. Until then the facing is refreshed
-                // every zhujitimer__AI seconds, which is 0.2 s, rather than every frame.
+                // every ZhuijiJianceTimer_AI seconds, which is 0.2 s, rather than every frame.
                 if (enemy.ZhuijiTimer <= 0)
                 {
                     enemy.AIState = EnemyAIState.XUNLUO;
@@ -510,9 +510,9 @@ public class EnemyManager : MonoBehaviour
                 }
                 else
                 {
-                    if (enemy.zhujitimer__ <= 0)
+                    if (enemy.ZhuijiJianceTimer <= 0)
                     {
-                        enemy.zhujitimer__ = enemy.zhujitimer__AI;
+                        enemy.ZhuijiJianceTimer = enemy.ZhuijiJianceTimer_AI;
                         if (enemy.EnemyTarget != null)
                         {
                             Vector2 dis = enemy.EnemyTarget.transform.position - enemy.transform.position;
@@ -535,7 +535,7 @@ public class EnemyManager : MonoBehaviour
                 }
                 break;
             case EnemyAIState.FANGYU:
-                if (enemy.totleFanyuTimer <= 0)
+                if (enemy.totalFangyuTimer <= 0)
                 {
                     enemy.AIState = EnemyAIState.XUNLUO;
                 }
@@ -550,7 +550,7 @@ public class EnemyManager : MonoBehaviour
     /// 当前另个或者和超过玩家设置人数是否有锁定玩家的NPC
     /// </summary>
     /// <returns></returns>
-    private bool IsTarGet()
+    private bool IsTarget()
     {
         bool b = false;
         int num = 0;
@@ -681,7 +681,7 @@ public class EnemyManager : MonoBehaviour
                 if (GetRandomBool(0, 100, SuperManUtil.Random_Attack(GameManager.Instance.npcGexing[(int)enemy.xingge].gongjigailv)))
                 {
                     //小于最大随机数设置为追击模式
-                    if (IsTarGet())
+                    if (IsTarget())
                     {
                         enemy.EnemyTarget = go;
                         enemy.AIState = EnemyAIState.ATTACK;
@@ -689,7 +689,7 @@ public class EnemyManager : MonoBehaviour
                         enemy.RandomAngles = angles;
                         enemy.StartLookAt(enemy.RandomAngles);
                         enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
-                        enemy.zhujitimer__ = enemy.zhujitimer__AI;
+                        enemy.ZhuijiJianceTimer = enemy.ZhuijiJianceTimer_AI;
                         enemy.StopAIXunLu();
                     }
                 }
@@ -721,13 +721,13 @@ public class EnemyManager : MonoBehaviour
                     if (SuperManUtil.GetRandom(SuperManUtil.Random_ShouJiFangshou_Random(GameManager.Instance.npcGexing[(int)enemy.xingge].fangshougailv)))
                     {
                         enemy.XiaohaoLiqi();
-                        enemy.totleFanyuTimer = SuperManUtil.Random_FangShouTime();
+                        enemy.totalFangyuTimer = SuperManUtil.Random_FangShouTime();
                         enemy.AIState = EnemyAIState.FANGYU;
                     }
                     else
                     {
                         //进入追击模式
-                        if (IsTarGet())
+                        if (IsTarget())
                         {
                             enemy.EnemyTarget = go;
                             enemy.AIState = EnemyAIState.ATTACK;
@@ -735,7 +735,7 @@ public class EnemyManager : MonoBehaviour
                             enemy.RandomAngles = angles;
                             enemy.StartLookAt(enemy.RandomAngles);
                             enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
-                            enemy.zhujitimer__ = enemy.zhujitimer__AI;
+                            enemy.ZhuijiJianceTimer = enemy.ZhuijiJianceTimer_AI;
                             enemy.StopAIXunLu();
                         }
                     }
@@ -744,7 +744,7 @@ public class EnemyManager : MonoBehaviour
                 else
                 {
                     //进入追击模式
-                    if (IsTarGet())
+                    if (IsTarget())
                     {
                         enemy.EnemyTarget = go;
                         enemy.AIState = EnemyAIState.ATTACK;
@@ -752,7 +752,7 @@ public class EnemyManager : MonoBehaviour
                         enemy.RandomAngles = angles;
                         enemy.StartLookAt(enemy.RandomAngles);
                         enemy.ZhuijiTimer = SuperManUtil.Random_fllowUP_NPC_timer(GameManager.Instance.npcGexing[(int)enemy.xingge].zhuijishishang);
-                        enemy.zhujitimer__ = enemy.zhujitimer__AI;
+                        enemy.ZhuijiJianceTimer = enemy.ZhuijiJianceTimer_AI;
                         enemy.StopAIXunLu();
                     }
                 }

@@ -65,7 +65,7 @@ public class Mediator : MonoBehaviour
                 e.RandomAngles = angle1 + 90.0f;
                 e.transform.localRotation = Quaternion.Euler(0, 0, e.RandomAngles);
                 e.XiaohaoLiqi();
-                e.totleFanyuTimer = SuperManUtil.Random_FangShouTime();
+                e.totalFangyuTimer = SuperManUtil.Random_FangShouTime();
                 return;
             }
             else

@@ -145,7 +145,7 @@ public class Player : Superman
             Map.IsMapScale = true;
         }
 
-        SetHPSilder();
+        SetHPSlider();
 
         //超区域后的处理
         if (Vector3.Distance(transform.position, Map.pos) >= Map.Rad - 1.2f)
@@ -179,7 +179,7 @@ public class Player : Superman
             if (DuquanTimer >= 1)
             {
                 currentHP -= 1000;
-                SetHPSilder();
+                SetHPSlider();
                 if (currentHP < 1000)
                 {
                     IsDie = true;

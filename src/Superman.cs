@@ -66,7 +66,7 @@ public class Superman : MonoBehaviour
     //骨骼动画
     public SkeletonAnimation sa;
     private float FangyuTimer = 0.0f;
-    public float totleFanyuTimer = 0.0f;
+    public float totalFangyuTimer = 0.0f;
 
 
     //玩家的物理组件
@@ -80,7 +80,7 @@ public class Superman : MonoBehaviour
 
     //协程管理
     public Coroutine co;
-    public Coroutine totleFanyuTimer_co;
+    public Coroutine totalFangyuTimer_co;
 
 
     //受到冲击击飞
@@ -459,7 +459,7 @@ public class Superman : MonoBehaviour
                         //朝向对面玩家
                         transform.localRotation = Quaternion.Euler(0, 0, RandomAngles);
                     XiaohaoLiqi();
-                    totleFanyuTimer = SuperManUtil.Random_FangShouTime();
+                    totalFangyuTimer = SuperManUtil.Random_FangShouTime();
                     (this as Enemy).AIState = EnemyAIState.FANGYU;
                 }
             }
@@ -842,7 +842,7 @@ public class Superman : MonoBehaviour
     /// <summary>
     /// 恢复血量
     /// </summary>
-    public void SetHPSilder()
+    public void SetHPSlider()
     {
         // Subtracts a fixed 0.02 per call, so healing happens once every 50 calls, not on a
         // wall-clock schedule.
